@@ -1,0 +1,17 @@
+namespace SolreTec.Common.SystemSrc
+{
+    /// <summary>
+    /// Values are spaced by ten, which leaves room for new entries without renumbering stored ones.
+    /// </summary>
+    public enum ESystemType
+    {
+        Undefined = 0,
+
+        Win = 10,
+        Lin = 20,
+        Mac = 30,
+        N200 = 40,
+        Android = 50,
+        WebGL = 60,
+    }
+}

@@ -1,0 +1,84 @@
+using System;
+using Google.Protobuf;
+
+namespace org.ElvoMex.Tools.Internal {
+    public abstract class AResponseHolder<RS> where RS : IMessage<RS> {
+        public readonly object LockObject = new();
+
+        public AResponseHolder(ByteString trx) {
+            Trx = trx;
+        }
+
+        public ByteString Trx { get; }
+
+        public RS Response { get; private set; }
+
+        public Exception Error { get; private set; }
+
+        public virtual void SetResponse(RS response) {
+            Response = response;
+        }
+
+        public virtual void SetError(Exception error) {
+            Error = error;
+            Unlock();
+        }
+
+        public virtual void Lock() {
+        }
+
+        public virtual void Unlock() {
+        }
+
+        public virtual bool IsReady() {
+            return true;
+        }
+    }
+
+    public class ResponseHolder<RS> : AResponseHolder<RS> where RS : IMessage<RS> {
+        public ResponseHolder(ByteString trx) : base(trx) {
+            Lock();
+        }
+
+        public override void SetResponse(RS response) {
+            base.SetResponse(response);
+            Unlock();
+        }
+
+        public sealed override void Lock() {
+            System.Threading.Monitor.Enter(LockObject);
+        }
+
+        public override void Unlock() {
+            if (System.Threading.Monitor.IsEntered(LockObject)) {
+                System.Threading.Monitor.Exit(LockObject);
+            }
+        }
+    }
+
+    public class ResponseHolderWeb<RS> : AResponseHolder<RS> where RS : IMessage<RS> {
+        private volatile bool _isCompleted;
+
+        public ResponseHolderWeb(ByteString trx) : base(trx) {
+        }
+
+        public override void SetResponse(RS response) {
+            base.SetResponse(response);
+            _isCompleted = true;
+        }
+
+        public override void SetError(Exception error) {
+            base.SetError(error);
+            _isCompleted = true;
+        }
+
+        public override void Unlock() {
+            base.Unlock();
+            _isCompleted = true;
+        }
+
+        public override bool IsReady() {
+            return _isCompleted;
+        }
+    }
+}
