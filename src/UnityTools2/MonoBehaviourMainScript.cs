@@ -23,9 +23,9 @@ namespace UnityTools2
         /// </summary>
         public virtual void OnCreate()
         {
-            org.ElvoMex.Core.Settings.Fsm = new FSM();
-            CreateFsmStates(org.ElvoMex.Core.Settings.Fsm);
-            org.ElvoMex.Core.Settings.Model = new SimpleModel();
+            SolreTec.Settings.Fsm = new FSM();
+            CreateFsmStates(SolreTec.Settings.Fsm);
+            SolreTec.Settings.Model = new SimpleModel();
         }
 
         /// <summary>
@@ -39,12 +39,12 @@ namespace UnityTools2
 
         public virtual void OnStart()
         {
-            org.ElvoMex.Core.Settings.Fsm.Start("Init");
+            SolreTec.Settings.Fsm.Start("Init");
         }
 
         public virtual void OnUpdate(float df)
         {
-            org.ElvoMex.Core.Settings.Fsm.DoUpdate(df);
+            SolreTec.Settings.Fsm.DoUpdate(df);
 
         }
     }

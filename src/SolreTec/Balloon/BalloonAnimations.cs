@@ -10,14 +10,12 @@ using ZalmeNo.Internal.Proto.MinigameCommon;
 using ZalmeNo.Internal.Proto.QuadaNia.MiniApps.Balloon;
 using Color = UnityEngine.Color;
 using SolreTec.Common.Device;
-using SolreTec.MiniApps.Sensors;
 using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using ZalmeNo.Internal.Proto.QuadaNia.MiniApps;
 using org.ElvoMex.Core.Path;
 using static SolreTec.Balloon.BalloonAPI;
 using SolreTec.Balloon.UIExtensions;
-using SolreTec.Common.LowLevel;
 
 namespace SolreTec.Balloon
 {

@@ -1,4 +1,3 @@
-using SolreTec.Common.Tools.Extensions;
 using UniRx;
 
 namespace SolreTec.Cappadocia

@@ -17,7 +17,6 @@ using SolreTec.Cappadocia;
 using ZalmeNo.Internal.Proto.QuadaNia.MiniApps;
 using System.Drawing;
 using SolreTec.Common.Device;
-using SolreTec.MiniApps.Sensors;
 using Color = UnityEngine.Color;
 using SolreTec.CommonStates;
 

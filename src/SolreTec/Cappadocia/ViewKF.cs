@@ -3,7 +3,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
-using SolreTec.MiniApps.GameSession;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using org.ElvoMex.Core.Path;
 

@@ -9,7 +9,6 @@ using SolreTec.MiniAppsCommon.Client;
 using SolreTec.Common;
 using SolreTec.Balloon;
 using SolreTec.Common.Device;
-using SolreTec.MiniApps.Sensors;
 using org.ElvoMex.Core.Path;
 
 namespace SolreTec.Cappadocia

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.Path;
-using SolreTec.SingleGameCommon.Ball;
 using UnityEngine;
 
 namespace SolreTec.Plinko

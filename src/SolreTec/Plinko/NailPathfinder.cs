@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using log4net;
 using org.ElvoMex.Core;
-using SolreTec.MultiSlotDataLib;
 using UnityEngine;
 
 namespace SolreTec.Plinko

@@ -4,7 +4,6 @@ using System.Linq;
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.Path;
 using UnityEngine;
-using SolreTec.MultiSlotDataLib;
 using UnityEngine.UI;
 
 namespace SolreTec.Plinko

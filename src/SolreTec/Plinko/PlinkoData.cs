@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using org.ElvoMex.Core;
-using SolreTec.DataLib;
 
 namespace SolreTec.Plinko
 {

@@ -1,7 +1,6 @@
 #region usings
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.FiniteStateMachine;
-using SolreTec.Balloon.Data;
 using ZalmeNo.Internal.Proto.QuadaNia;
 #endregion
 

@@ -2,7 +2,6 @@
 using org.ElvoMex.Core;
 using org.ElvoMex.Core.FiniteStateMachine;
 using org.ElvoMex.Core.Settings;
-using SolreTec.Balloon.Data;
 #endregion
 
 namespace SolreTec.Balloon.States

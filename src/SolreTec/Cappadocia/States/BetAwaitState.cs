@@ -15,7 +15,6 @@ using static ZalmeNo.Internal.Proto.MinigameCommon.PCell;
 using UniRx;
 using ZalmeNo.Internal.Proto.QuadaNia.MiniApps;
 using SolreTec.Common.Device;
-using SolreTec.MiniApps.Sensors;
 
 namespace SolreTec.Cappadocia.States
 {

@@ -44,7 +44,7 @@ namespace org.ElvoMex.Core.Model
             list.Add(handler);
         }
 
-        private void Remove(string ev, Delegate handler)
+        internal void Remove(string ev, Delegate handler)
         {
             if (handler != null && _handlers.TryGetValue(ev, out var list)) list.Remove(handler);
         }

@@ -29,7 +29,7 @@ namespace org.ElvoMex.Core.Translation
 
         private static Dictionary<string, Dictionary<string, string>> Load()
         {
-            var path = Path.Combine(AppContext.BaseDirectory, "translation.yaml");
+            var path = System.IO.Path.Combine(AppContext.BaseDirectory, "translation.yaml");
             if (!File.Exists(path)) return new Dictionary<string, Dictionary<string, string>>();
             return new Deserializer().Deserialize<Dictionary<string, Dictionary<string, string>>>(File.ReadAllText(path));
         }
