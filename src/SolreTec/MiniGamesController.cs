@@ -3,7 +3,10 @@ using org.ElvoMex.Core;
 using org.ElvoMex.Core.Settings;
 using SolreTec;
 using SolreTec.Common.Device;
+using SolreTec.MiniAppsCommon.Client;
 using System.Collections.Generic;
+using org.ElvoMex.Tools.Internal;
+using UniRx;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using UnityEngine;
 using SettingsModel = org.ElvoMex.Core.Settings.Model;
@@ -196,6 +199,22 @@ namespace SolreTec
         }
         
         
+
+        /// <summary>
+        /// Asks the server for the lobby info; its reply rebuilds the enabled games. With no
+        /// connection the request fails at once and the lobby keeps what it has.
+        /// </summary>
+        public void CallLobbyInfo()
+        {
+            try
+            {
+                MiniAppsGameClient.Instance.LobbyRequest().Subscribe(rq, e => Log.Warn($"Lobby request failed: {e.Message}"));
+            }
+            catch (TcpException e)
+            {
+                Log.Warn($"Lobby request not sent: {e.Message}");
+            }
+        }
 
         /// <summary>
         /// Rebuilds the enabled-games list from model flags and has every player's lobby redraw.

@@ -42,6 +42,11 @@ namespace SolreTec.Common.Device
         DoubleButton = 2,
         ScrollMoveDown = 3,
         ScrollMoveUp = 4,
+        // The main action of the lobby and of each game: devices report it as FirstButton.
+        PullButton = FirstButton,
+        Select = FirstButton,
+        ClickButton = FirstButton,
+        StartButton = FirstButton,
     }
         
     /// <summary>
@@ -52,6 +57,10 @@ namespace SolreTec.Common.Device
         None,
         Up,
         Down,
+        // The names the seat and the buttons use for the same modes.
+        Callback = Down,
+        Release = Up,
+        NoChange = None,
     }
 
     public interface IPlayerDeviceSubscriber
