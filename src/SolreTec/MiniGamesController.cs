@@ -151,7 +151,7 @@ namespace SolreTec
 
             // First pass: any slot with positive real credit keeps a player even without a
             // connected device.
-            for (int i = 0; i < maxPlayers; i++)
+            for (int i = 1; i <= maxPlayers; i++)
             {
                 string BalReal = $"P{i}BalanceReal";
                 if (SettingsModel.ContainsKey(BalReal) && 
@@ -201,14 +201,19 @@ namespace SolreTec
         
 
         /// <summary>
-        /// Asks the server for the lobby info; its reply rebuilds the enabled games. With no
-        /// connection the request fails at once and the lobby keeps what it has.
+        /// Asks the server for the lobby info. Its reply goes to the client's modules, which apply
+        /// its balances, then rebuilds the enabled games. With no connection the request fails at
+        /// once and the lobby keeps what it has.
         /// </summary>
         public void CallLobbyInfo()
         {
             try
             {
-                MiniAppsGameClient.Instance.LobbyRequest().Subscribe(rq, e => Log.Warn($"Lobby request failed: {e.Message}"));
+                MiniAppsGameClient.Instance.LobbyRequest().Subscribe(res =>
+                {
+                    MiniAppsGameClient.Instance.ResponseHandle(res);
+                    rq(res);
+                }, e => Log.Warn($"Lobby request failed: {e.Message}"));
             }
             catch (TcpException e)
             {

@@ -19,6 +19,7 @@ namespace UnityEngine
         private static readonly List<Timer> Timers = new List<Timer>();
         private static readonly List<Func<bool>> Pollers = new List<Func<bool>>();
         private static readonly ConcurrentQueue<Action> MainThread = new ConcurrentQueue<Action>();
+        private static readonly ConcurrentQueue<string> ConsoleLines = new ConcurrentQueue<string>();
         private static readonly Dictionary<string, (string usage, Action<string[]> run)> Commands =
             new Dictionary<string, (string, Action<string[]>)>();
         private static volatile bool _quit;
@@ -57,6 +58,7 @@ namespace UnityEngine
         {
             Time.deltaTime = dt;
             while (MainThread.TryDequeue(out var action)) Guard(action);
+            if (ConsoleLines.TryDequeue(out var line)) Command(line);
             foreach (var poller in Pollers.ToArray())
             {
                 if (!poller()) Pollers.Remove(poller);
@@ -102,8 +104,8 @@ namespace UnityEngine
         public static void Quit() => _quit = true;
 
         /// <summary>
-        /// Reads console lines on a thread of their own and runs each as a command on the main
-        /// thread.
+        /// Reads console lines on a thread of their own and runs them as commands on the main
+        /// thread, one a frame, so a press and a release typed together are two frames apart.
         /// </summary>
         public static void ReadConsole(TextReader reader)
         {
@@ -112,8 +114,7 @@ namespace UnityEngine
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    var command = line;
-                    Post(() => Command(command));
+                    ConsoleLines.Enqueue(line);
                 }
             }) { IsBackground = true, Name = "console" }.Start();
         }

@@ -1,6 +1,7 @@
 // Stand-ins for Unity UI and TextMesh Pro (UnityEngine.UI.Graphic, MaskableGraphic, Image and
-// TMPro.TMP_Text, TextMeshProUGUI): data holders that draw nothing. Text that an active object
-// shows is logged once it stops changing, so a run can be followed on the console.
+// TMPro.TMP_Text, TextMeshProUGUI): data holders that draw nothing. The texts and named sprites
+// that active objects show are logged once they stop changing, so a run can be followed on the
+// console.
 using System.Collections.Generic;
 using System.Linq;
 using log4net;
@@ -9,13 +10,47 @@ using UnityEngine.UI;
 
 namespace UnityEngine.UI
 {
+    /// <summary>
+    /// What a graphic shows, a text or a named sprite, is logged once it has held over a whole
+    /// frame on an active object, so a count-up logs only where it ends.
+    /// </summary>
     public abstract class Graphic : MonoBehaviour
     {
+        private static readonly ILog Logger = LogManager.GetLogger("Shown");
+        private static readonly Dictionary<Graphic, string> Changed = new Dictionary<Graphic, string>();
         private readonly Material _material = new Material();
+        private string _logged;
+
+        static Graphic() => EngineHost.FrameEnded += LogSettled;
 
         public RectTransform rectTransform => transform as RectTransform;
         public virtual Color color { get; set; } = Color.white;
         public virtual Material materialForRendering => _material;
+
+        internal virtual string Shown => null;
+
+        internal void MarkChanged() => Changed.TryAdd(this, null);
+
+        private void OnEnable() => MarkChanged();
+
+        private static void LogSettled()
+        {
+            foreach (var (g, seen) in Changed.ToArray())
+            {
+                var shown = g.Shown;
+                if (g.Destroyed || g.gameObject.Destroyed) Changed.Remove(g);
+                else if (seen != shown) Changed[g] = shown;
+                else
+                {
+                    Changed.Remove(g);
+                    if (shown == null || shown == g._logged || !g.gameObject.activeInHierarchy) continue;
+                    g._logged = shown;
+                    Logger.Info($"{Path(g.transform)}: {shown}");
+                }
+            }
+        }
+
+        private static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
     }
 
     public class MaskableGraphic : Graphic
@@ -24,6 +59,8 @@ namespace UnityEngine.UI
 
     public class Image : MaskableGraphic
     {
+        private Sprite _sprite;
+
         public enum Type
         {
             Simple = 0,
@@ -31,8 +68,19 @@ namespace UnityEngine.UI
         }
 
         public Type type { get; set; }
-        public Sprite sprite { get; set; }
         public float fillAmount { get; set; } = 1;
+
+        public Sprite sprite
+        {
+            get => _sprite;
+            set
+            {
+                _sprite = value;
+                MarkChanged();
+            }
+        }
+
+        internal override string Shown => string.IsNullOrEmpty(_sprite?.name) ? null : _sprite.name;
     }
 }
 
@@ -40,12 +88,7 @@ namespace TMPro
 {
     public abstract class TMP_Text : MaskableGraphic
     {
-        private static readonly ILog Logger = LogManager.GetLogger("Text");
-        private static readonly Dictionary<TMP_Text, string> Changed = new Dictionary<TMP_Text, string>();
         private string _text;
-        private string _shown;
-
-        static TMP_Text() => EngineHost.FrameEnded += LogSettled;
 
         public float fontSize { get; set; } = 36;
         public virtual Material fontMaterial { get; set; }
@@ -56,33 +99,11 @@ namespace TMPro
             set
             {
                 _text = value;
-                Changed.TryAdd(this, null);
+                MarkChanged();
             }
         }
 
-        private void OnEnable() => Changed.TryAdd(this, null);
-
-        /// <summary>
-        /// A text is logged when it held the same value over a whole frame, so a count-up shows
-        /// only where it ends.
-        /// </summary>
-        private static void LogSettled()
-        {
-            foreach (var (t, seen) in Changed.ToArray())
-            {
-                if (t.Destroyed || t.gameObject.Destroyed) Changed.Remove(t);
-                else if (seen != t._text) Changed[t] = t._text;
-                else
-                {
-                    Changed.Remove(t);
-                    if (t._text == t._shown || !t.gameObject.activeInHierarchy) continue;
-                    t._shown = t._text;
-                    Logger.Info($"{Path(t.transform)}: {t._text}");
-                }
-            }
-        }
-
-        private static string Path(Transform t) => t.parent == null ? t.name : Path(t.parent) + "/" + t.name;
+        internal override string Shown => _text;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -13,7 +13,7 @@ namespace GameServer
         public static void Main(string[] args)
         {
             var port = args.Length > 0 ? int.Parse(args[0]) : 8400;
-            var balance = args.Length > 1 ? ulong.Parse(args[1]) : 10000UL;
+            var balance = args.Length > 1 ? ulong.Parse(args[1]) : 0UL;
             var server = new Server(port, balance);
             server.Start();
             Console.WriteLine($"game server on 127.0.0.1:{server.Port}, each place starts with {balance}");

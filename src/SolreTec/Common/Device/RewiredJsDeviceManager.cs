@@ -34,6 +34,14 @@ namespace SolreTec.Common.Device
         public List<string> ScrollMoveUp;
         public List<string> ScrollMoveDown;
 
+        public RewiredJsDeviceManager()
+        {
+            AddAwake(AwakeThis);
+            AddEnable(OnEnableThis);
+            AddDisable(OnDisableThis);
+            AddUpdate(UpdateThis);
+        }
+
         private void AwakeThis()
         {
             _deviceInfo = new List<RewiredJsData>();

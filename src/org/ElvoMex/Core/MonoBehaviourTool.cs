@@ -17,6 +17,7 @@ namespace org.ElvoMex.Core
         private readonly List<Action> _start = new List<Action>();
         private readonly List<Action> _update = new List<Action>();
         private readonly List<Action<float>> _updateDelta = new List<Action<float>>();
+        private readonly List<Action> _enable = new List<Action>();
         private readonly List<Action> _disable = new List<Action>();
         private readonly List<Action> _destroy = new List<Action>();
         private readonly List<Timer> _timers = new List<Timer>();
@@ -25,6 +26,7 @@ namespace org.ElvoMex.Core
         protected void AddStart(Action action) => _start.Add(action);
         protected void AddUpdate(Action action) => _update.Add(action);
         protected void AddUpdate(Action<float> action) => _updateDelta.Add(action);
+        protected void AddEnable(Action action) => _enable.Add(action);
         protected void AddDisable(Action action) => _disable.Add(action);
         protected void AddDestroy(Action action) => _destroy.Add(action);
 
@@ -41,9 +43,7 @@ namespace org.ElvoMex.Core
         protected virtual void Awake() => Run(_awake);
         protected virtual void Start() => Run(_start);
 
-        protected virtual void OnEnable()
-        {
-        }
+        protected virtual void OnEnable() => Run(_enable);
 
         protected virtual void OnDisable() => Run(_disable);
         protected virtual void OnDestroy() => Run(_destroy);

@@ -43,7 +43,7 @@ namespace SolreTec.Common.GameComponents.Colors
 		/// Seat index is mapped to a colour slot first, so the colour follows the slot, not the
 		/// index.
 		/// </summary>
-		public Color GetColor( int playerIndex ) => GetColor(DeviceUtils.GetPlayerColorAtIndex(playerIndex));
+		public Color GetColor( int playerIndex ) => GetColor(GlobalCfg.GetPlayerColorAtIndex(playerIndex));
 		
 		public Color GetColor( APlayerDevice device )
 		{

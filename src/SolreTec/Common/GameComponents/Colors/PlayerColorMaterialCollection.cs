@@ -36,7 +36,7 @@ namespace SolreTec.Common.GameComponents.Colors
 		public Material GetMaterial( int playerIndex )
 		{
 			// Null when the seat's colour is unlisted or its material is unset.
-			return _items.FirstOrDefault(c => c.Type == DeviceUtils.GetPlayerColorAtIndex(playerIndex))?.Data;
+			return _items.FirstOrDefault(c => c.Type == GlobalCfg.GetPlayerColorAtIndex(playerIndex))?.Data;
 		}
 		
 		/// <summary>

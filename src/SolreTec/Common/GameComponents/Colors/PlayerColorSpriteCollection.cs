@@ -33,7 +33,7 @@ namespace SolreTec.Common.GameComponents.Colors
 
 		public Sprite GetSprite(int playerIndex)
 		{
-			return _items.FirstOrDefault(c => c.Type == DeviceUtils.GetPlayerColorAtIndex(playerIndex))?.Data;
+			return _items.FirstOrDefault(c => c.Type == GlobalCfg.GetPlayerColorAtIndex(playerIndex))?.Data;
 		}
 
 		/// <summary>
