@@ -13,12 +13,6 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>Tests that run engine frames share the one frame loop, so they run one at a time.</summary>
-    [CollectionDefinition("Engine")]
-    public class EngineCollection
-    {
-    }
-
     /// <summary>A pooled chip: it points into its own tree, at a shared sprite and at plain data.</summary>
     public class Chip : MonoBehaviour, IPoolable
     {

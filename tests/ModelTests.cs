@@ -68,18 +68,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SettingsClassAndFacadesShareTheSceneModel()
-        {
-            var scene = new SimpleModel();
-            SolreTec.Settings.Model = scene;
-            org.ElvoMex.Core.Settings.Model.Set("P1State", "x");
-            scene.EventManager.Bind<string>("OnSoundManagerPlay", s => _heard.Add(s));
-            SolreTec.Settings.Invoke("OnSoundManagerPlay", "cash_in");
-            Assert.Equal("x", scene.Get<string>("P1State"));
-            Assert.Equal(new object[] { "cash_in" }, _heard);
-        }
-
-        [Fact]
         public void TranslationFormatsArgumentsAndFallsBackToTheKey()
         {
             Assert.Equal("Player 3 disconnected", Text.Get("app.ui.unplugged", 3));

@@ -1,0 +1,92 @@
+extern alias server;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using org.ElvoMex.Core.Model;
+using org.ElvoMex.Tools.Internal;
+using SolreTec;
+using SolreTec.Common.Device;
+using UnityEngine;
+using Xunit;
+using GameServer = server::GameServer.Server;
+
+namespace Tests
+{
+    /// <summary>
+    /// The program as Main builds it, against the stand-in server on a loopback port, with
+    /// joystick 1 (seat 1) and mouse 1 (seat 2) plugged and places 1 and 2 in credit.
+    /// </summary>
+    public class Cabinet : IDisposable
+    {
+        public readonly GameServer Server = new GameServer(0, 0);
+        public readonly CabinetMain Main;
+
+        public Cabinet()
+        {
+            ADeviceManager.DataFolder = Path.Combine(Path.GetTempPath(), "cabinet-tests-" + Guid.NewGuid().ToString("N"));
+            Server.Charge(1, 10000);
+            Server.Charge(2, 2000);
+            Server.Start();
+            Main = Scene.Build(new TcpConfig { Port = Server.Port });
+            Assert.True(Pump(() => Settings.Model.GetBool("GameLoaded")));
+            Command("plug 1");
+            Assert.True(Pump(() => Seat(1) != null));
+            Command("mouse plug 1");
+            Assert.True(Pump(() => Seat(2) != null));
+        }
+
+        public static MiniGamePlayer Seat(int index) => MiniGamesController.ActivePlayers.GetValueOrDefault(index);
+        public static DynamicModel SeatModel(int index) => Seat(index).binderScope.Model;
+
+        /// <summary>
+        /// A console line, then a frame, as the program takes one line a frame.
+        /// </summary>
+        public static void Command(string line)
+        {
+            EngineHost.Command(line);
+            EngineHost.Frame(0.02f);
+        }
+
+        /// <summary>
+        /// Runs frames until the condition holds; false if it does not within the time.
+        /// </summary>
+        public static bool Pump(Func<bool> until, float seconds = 5)
+        {
+            var clock = Stopwatch.StartNew();
+            while (!until())
+            {
+                if (clock.Elapsed.TotalSeconds > seconds) return false;
+                EngineHost.Frame(0.02f);
+                Thread.Sleep(2);
+            }
+
+            return true;
+        }
+
+        public static void Run(float seconds) => Pump(() => false, seconds);
+
+        /// <summary>
+        /// The component at a path of child names below a seat, such as "UI/Balance".
+        /// </summary>
+        public static T Find<T>(int seat, string path)
+        {
+            var t = Seat(seat).transform;
+            foreach (var name in path.Split('/')) t = Enumerable.Range(0, t.childCount).Select(t.GetChild).First(c => c.name == name);
+            return t.GetComponent<T>();
+        }
+
+        public void Dispose() => Server.Stop();
+    }
+
+    /// <summary>
+    /// Tests that run engine frames share the one frame loop and the one program, so they run
+    /// one at a time.
+    /// </summary>
+    [CollectionDefinition("Engine")]
+    public class EngineCollection : ICollectionFixture<Cabinet>
+    {
+    }
+}
