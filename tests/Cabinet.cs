@@ -42,6 +42,24 @@ namespace Tests
         public static DynamicModel SeatModel(int index) => Seat(index).binderScope.Model;
 
         /// <summary>
+        /// Brings a seat back to its lobby, dropping a game that a press started.
+        /// </summary>
+        public static void ToLobby(int seat)
+        {
+            Seat(seat).CancelInvoke();
+            Seat(seat).ToLobby();
+            Run(0.1f);
+        }
+
+        /// <summary>
+        /// The seat that the device at that location has.
+        /// </summary>
+        public static int SeatOf(string location) =>
+            org.ElvoMex.Core.Settings.GlobalModel.Get("PlayersDevices", new List<APlayerDevice>()).First(d => d.Location == location).PlayerIndex;
+
+        public static string Joystick(int id) => new Guid(id, 0, 0, new byte[8]).ToString();
+
+        /// <summary>
         /// A console line, then a frame, as the program takes one line a frame.
         /// </summary>
         public static void Command(string line)

@@ -1,0 +1,133 @@
+using System;
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using org.ElvoMex.Core.Settings;
+using org.ElvoMex.Tools.Internal;
+using SolreTec;
+using SolreTec.Common.Internal.Client;
+using SolreTec.MiniAppsCommon.Client;
+using UniRx;
+using Xunit;
+using ZalmeNo.Internal.Proto.QuadaNia;
+using static Tests.Cabinet;
+
+namespace Tests
+{
+    /// <summary>
+    /// The program's client and seat classes against the stand-in server.
+    /// </summary>
+    [Collection("Engine")]
+    public class ClientTests
+    {
+        private readonly Cabinet _cabinet;
+
+        public ClientTests(Cabinet cabinet) => _cabinet = cabinet;
+
+        [Fact]
+        public void LobbyFlagsReachTheSettingsAndRebuildTheEnabledGames()
+        {
+            _cabinet.Server.SetFlag("TowerOff", "true");
+            MiniGamesController.main.CallLobbyInfo();
+            Assert.True(Pump(() => !MiniGamesController.main.AvailableGameIndexes.Contains(4)));
+            Assert.True(SolreTec.Settings.Model.GetBool("TowerOff"));
+            Assert.Equal(new[] { 0, 1, 2, 3 }, MiniGamesController.main.AvailableGameIndexes);
+
+            _cabinet.Server.SetFlag("TowerOff", "false");
+            MiniGamesController.main.CallLobbyInfo();
+            Assert.True(Pump(() => MiniGamesController.main.AvailableGameIndexes.Count == 5));
+        }
+
+        [Fact]
+        public void PushedCashInUpdatesTheSeatBalanceBeforeItsEventIsHeard()
+        {
+            var before = _cabinet.Server.Balance(1);
+            ulong heard = 0;
+            void OnGameEvent(PGameEvent ev) => heard = SeatModel(1).Get<ulong>("BalanceValue");
+            Model.EventManager.Bind<PGameEvent>("OnGameEvent", OnGameEvent);
+            try
+            {
+                Assert.True(_cabinet.Server.CashMove(1, 5000));
+                Assert.True(Pump(() => heard != 0));
+                Assert.Equal(before + 5000, heard);
+                Assert.Equal((long)heard, Model.GetLong("P1BalanceReal"));
+            }
+            finally
+            {
+                Model.EventManager.UnBind<PGameEvent>("OnGameEvent", OnGameEvent);
+                _cabinet.Server.CashMove(1, -5000);
+            }
+        }
+
+        [Fact]
+        public void LargeRequestsTravelGzippedAndStillGetTheirAnswer()
+        {
+            var request = new PClientRequest { Lobby = new PLobby { Message = { new string('x', 5000) } } };
+            PClientResponse answer = null;
+            GameClient.Instance.Request(request).Subscribe(r => answer = r, e => throw e);
+            Assert.True(Pump(() => answer != null));
+            Assert.Equal(request.Trx, answer.Trx);
+            Assert.NotNull(answer.Lobby);
+        }
+
+        [Fact]
+        public void ARequestThatGetsNoAnswerFailsAfterItsRetry()
+        {
+            var silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            try
+            {
+                GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)silent.LocalEndpoint).Port, ConnectionTimeoutMs = 300 }, MiniAppsGameClient.Instance);
+                Assert.True(Pump(() => GameClient.Instance.Connected));
+                Exception error = null;
+                var clock = Stopwatch.StartNew();
+                MiniAppsGameClient.Instance.RequestPin().Subscribe(_ => { }, e => error = e);
+                Assert.True(Pump(() => error != null));
+                Assert.IsType<TimeoutException>(error);
+                Assert.True(clock.ElapsedMilliseconds >= 600);
+            }
+            finally
+            {
+                silent.Stop();
+                GameClient.Instance.Init(_cabinet.Main.Config, MiniAppsGameClient.Instance);
+                Assert.True(Pump(() => GameClient.Instance.Connected));
+            }
+        }
+
+        [Fact]
+        public void BetIndexWrapsAndClampsOverTheBetArray()
+        {
+            var seat = SeatModel(1);
+            seat.Set("BalanceValue", 250UL);
+            seat.Remove("BetArrayIndex");
+            seat.Set("BetArray", new uint[] { 100, 200, 500 });
+            Assert.Equal(100UL, seat.Get<ulong>("BetValue"));
+            Assert.Equal(1, seat.GetInt("MaxBetIndex"));
+            seat.Inc("BetArrayIndex", 3);
+            Assert.Equal(0, seat.GetInt("BetArrayIndex"));
+            seat.Dec("BetArrayIndex");
+            Assert.Equal(500UL, seat.Get<ulong>("BetValue"));
+            seat.Set("BetArray", new uint[] { 100, 200 });
+            Assert.Equal(1, seat.GetInt("BetArrayIndex"));
+            Assert.Equal(200UL, seat.Get<ulong>("BetValue"));
+        }
+
+        [Fact]
+        public void AnUnaffordableBetFallsToTheLargestAffordableOne()
+        {
+            var seat = SeatModel(1);
+            seat.Set("BetArray", new uint[] { 100, 200, 500 });
+            seat.Set("BetArrayIndex", 2);
+            seat.Set("BalanceValue", 300UL);
+            ServerToClient.CheckAndSetValidBet(1);
+            Assert.Equal(200UL, seat.Get<ulong>("BetValue"));
+            seat.Set("BalanceValue", 50UL);
+            seat.Set("BetArrayIndex", 1);
+            ServerToClient.CheckAndSetValidBet(1);
+            Assert.Equal(100UL, seat.Get<ulong>("BetValue"));
+            seat.Set("BalanceValue", 1000UL);
+            ServerToClient.CheckAndSetValidBet(1);
+            Assert.Equal(100UL, seat.Get<ulong>("BetValue"));
+        }
+    }
+}
