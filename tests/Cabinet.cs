@@ -41,13 +41,43 @@ namespace Tests
         public static MiniGamePlayer Seat(int index) => MiniGamesController.ActivePlayers.GetValueOrDefault(index);
         public static DynamicModel SeatModel(int index) => Seat(index).binderScope.Model;
 
+        public static string Text(int seat, string path) => Find<TMPro.TextMeshProUGUI>(seat, path).text;
+        public static SolreTec.LobbyCarousel.CarouselLobby Carousel(int seat) => Find<SolreTec.LobbyCarousel.CarouselLobby>(seat, "Lobby/Carousel");
+
+        public static MiniGamesController.GameData Centre(int seat) =>
+            ((SolreTec.LobbyCarousel.CarouselItemLobby)Carousel(seat).items[Carousel(seat).count]).Game;
+
         /// <summary>
-        /// Brings a seat back to its lobby, dropping a game that a press started.
+        /// Scrolls a seat's lobby to a game and picks it with the joystick of the same number.
+        /// </summary>
+        public static void Enter(int seat, int game)
+        {
+            ToLobby(seat);
+            for (var i = 0; i < 10 && Centre(seat).GameID != game; i++)
+            {
+                Carousel(seat).Next();
+                Assert.True(Pump(() => !Carousel(seat).Path.IsPlaying));
+            }
+
+            Click(seat, "B0");
+        }
+
+        public static void Click(int joystick, string button)
+        {
+            Command($"press {joystick} {button}");
+            Command($"release {joystick} {button}");
+        }
+
+        /// <summary>
+        /// Brings a seat back to its lobby, as its game's "ToLobby" state does, dropping a game
+        /// that a press started.
         /// </summary>
         public static void ToLobby(int seat)
         {
             Seat(seat).CancelInvoke();
-            Seat(seat).ToLobby();
+            var fsm = Seat(seat).binderScope.Fsm;
+            if (fsm.ContainsState("ToLobby")) fsm.Change("ToLobby");
+            else Seat(seat).ToLobby();
             Run(0.1f);
         }
 

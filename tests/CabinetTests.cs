@@ -18,9 +18,6 @@ namespace Tests
 
         public CabinetTests(Cabinet cabinet) => _cabinet = cabinet;
 
-        private static string Text(int seat, string path) => Find<TextMeshProUGUI>(seat, path).text;
-        private static CarouselLobby Carousel(int seat) => Find<CarouselLobby>(seat, "Lobby/Carousel");
-        private static MiniGamesController.GameData Centre(int seat) => ((CarouselItemLobby)Carousel(seat).items[Carousel(seat).count]).Game;
 
         [Fact]
         public void EachPluggedDeviceHasASeatInTheLobbyWithItsBalance()
@@ -56,15 +53,7 @@ namespace Tests
         [Fact]
         public void AGameTheServerDoesNotPlayShowsTheErrorAndReturnsToTheLobby()
         {
-            ToLobby(1);
-            while (Centre(1).GameID != 0)
-            {
-                Carousel(1).Next();
-                Assert.True(Pump(() => !Carousel(1).Path.IsPlaying));
-            }
-
-            Command("press 1 B0");
-            Command("release 1 B0");
+            Enter(1, 4);
             Assert.True(Pump(() => Seat(1).CurrentGameObj && Seat(1).Lobby.activeSelf));
             Assert.Equal("Something went wrong", Text(1, "UI/Message"));
         }

@@ -103,7 +103,7 @@ namespace TMPro
             }
         }
 
-        internal override string Shown => _text;
+        internal override string Shown => string.IsNullOrEmpty(_text) ? null : _text;
     }
 
     public class TextMeshProUGUI : TMP_Text

@@ -32,6 +32,8 @@ namespace GameServer
         }
 
         public readonly object Lock = new object();
+        public readonly Games Games = new Games();
+        private ulong _lastId;
         public readonly Random Random = new Random();
         public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
         public uint[] Bets { get; set; } = { 100, 200, 500, 1000, 2000 };
@@ -124,6 +126,8 @@ namespace GameServer
             response.Balances.Add(Balances());
             return response;
         }
+
+        public ulong NextId() => ++_lastId;
 
         public IEnumerable<PClientFlag> Flags() => _flags.Select(f => new PClientFlag { Key = f.Key, Value = f.Value });
 

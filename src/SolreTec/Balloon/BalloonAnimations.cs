@@ -14,7 +14,6 @@ using UnityEngine.UI;
 using Random = UnityEngine.Random;
 using ZalmeNo.Internal.Proto.QuadaNia.MiniApps;
 using org.ElvoMex.Core.Path;
-using static SolreTec.Balloon.BalloonAPI;
 using SolreTec.Balloon.UIExtensions;
 
 namespace SolreTec.Balloon
