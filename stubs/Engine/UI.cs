@@ -11,15 +11,18 @@ using UnityEngine.UI;
 namespace UnityEngine.UI
 {
     /// <summary>
-    /// What a graphic shows, a text or a named sprite, is logged once it has held over a whole
-    /// frame on an active object, so a count-up logs only where it ends.
+    /// What a graphic shows on an active object, a text or a named sprite, is logged once it has
+    /// held for a quarter of a second, and while it keeps changing at most every half second, so
+    /// a count-up logs a few steps and where it ends.
     /// </summary>
     public abstract class Graphic : MonoBehaviour
     {
         private static readonly ILog Logger = LogManager.GetLogger("Shown");
-        private static readonly Dictionary<Graphic, string> Changed = new Dictionary<Graphic, string>();
+        private static readonly Dictionary<Graphic, (string seen, float since)> Changed = new Dictionary<Graphic, (string, float)>();
         private readonly Material _material = new Material();
+        private static float _clock;
         private string _logged;
+        private float _loggedAt = float.MinValue;
 
         static Graphic() => EngineHost.FrameEnded += LogSettled;
 
@@ -29,24 +32,23 @@ namespace UnityEngine.UI
 
         internal virtual string Shown => null;
 
-        internal void MarkChanged() => Changed.TryAdd(this, null);
+        internal void MarkChanged() => Changed.TryAdd(this, (null, _clock));
 
         private void OnEnable() => MarkChanged();
 
         private static void LogSettled()
         {
-            foreach (var (g, seen) in Changed.ToArray())
+            _clock += Time.deltaTime;
+            foreach (var (g, (seen, since)) in Changed.ToArray())
             {
                 var shown = g.Shown;
-                if (g.Destroyed || g.gameObject.Destroyed) Changed.Remove(g);
-                else if (seen != shown) Changed[g] = shown;
-                else
-                {
-                    Changed.Remove(g);
-                    if (shown == null || shown == g._logged || !g.gameObject.activeInHierarchy) continue;
-                    g._logged = shown;
-                    Logger.Info($"{Path(g.transform)}: {shown}");
-                }
+                var settled = seen == shown && _clock - since >= 0.25f;
+                if (g.Destroyed || g.gameObject.Destroyed || settled) Changed.Remove(g);
+                else if (seen != shown) Changed[g] = (shown, _clock);
+                if (!settled && _clock - g._loggedAt < 0.5f || shown == null || shown == g._logged || !g.gameObject.activeInHierarchy) continue;
+                g._logged = shown;
+                g._loggedAt = _clock;
+                Logger.Info($"{Path(g.transform)}: {shown}");
             }
         }
 

@@ -7,10 +7,12 @@ namespace GameServer
     public class Games
     {
         public readonly StepGame Balloon = new StepGame(120, 150, 200, 300, 450, 700, 1100, 2000);
+        public readonly SplitPilot SplitPilot = new SplitPilot();
 
         public void Play(Server server, PClientRequest request, PClientResponse response)
         {
             if (request.Balloon != null) response.Balloon = PlayBalloon(server, request.PlaceId, request.Balloon);
+            if (request.SplitPilot != null) response.SplitPilot = SplitPilot.Play(server, request.PlaceId, request.SplitPilot);
         }
 
         private PBalloonGameResponse PlayBalloon(Server server, uint place, PBalloonGameRequest request)

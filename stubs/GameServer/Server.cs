@@ -34,6 +34,7 @@ namespace GameServer
         public readonly object Lock = new object();
         public readonly Games Games = new Games();
         private ulong _lastId;
+        private volatile bool _stopped;
         public readonly Random Random = new Random();
         public int Port => ((IPEndPoint)_listener.LocalEndpoint).Port;
         public uint[] Bets { get; set; } = { 100, 200, 500, 1000, 2000 };
@@ -42,9 +43,28 @@ namespace GameServer
         {
             _listener.Start();
             new Thread(Accept) { IsBackground = true, Name = "accept" }.Start();
+            new Thread(Ticks) { IsBackground = true, Name = "ticks" }.Start();
         }
 
-        public void Stop() => _listener.Stop();
+        public void Stop()
+        {
+            _stopped = true;
+            _listener.Stop();
+        }
+
+        /// <summary>
+        /// Pushes the split pilot's ticks at its tick interval.
+        /// </summary>
+        private void Ticks()
+        {
+            while (!_stopped)
+            {
+                Thread.Sleep((int)Games.SplitPilot.TickMs);
+                List<PClientResponse> pushes;
+                lock (Lock) pushes = Games.SplitPilot.Tick(this);
+                pushes.ForEach(Push);
+            }
+        }
 
         private void Accept()
         {
@@ -78,9 +98,8 @@ namespace GameServer
                     var payload = packet.Payload.ToByteArray();
                     if (packet.Compression == PHTTPCompressionType.Gzip) payload = Gunzip(payload);
                     var request = PClientRequest.Parser.ParseFrom(payload);
-                    PClientResponse response;
-                    lock (Lock) response = Answer(request);
-                    Send(stream, response);
+                    // Answered and sent under the lock, so a push made after the answer follows it.
+                    lock (Lock) Send(stream, Answer(request));
                 }
             }
             catch (Exception e) when (e is IOException || e is EndOfStreamException || e is ObjectDisposedException)

@@ -4,7 +4,6 @@ using og = org.ElvoMex.Core;
 using DG.Tweening;
 using UniRx;
 using System;
-using Logger = SolreTec.Common.Logger;
 using SolreTec.MiniAppsCommon.Client;
 using SolreTec.Common;
 using SolreTec.Balloon;

@@ -67,7 +67,7 @@ namespace SolreTec.Cappadocia.States
                             Place = (uint)PlayerIndex,
                             Bet = Model.Get("BetValue", 0ul)
                         }
-                    }, deviceIndex: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(res =>
+                    }, playerId: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(res =>
                     {
                         Parent.Change("Fly", false);
                         // Balances is indexed from zero while player indices start at one.

@@ -52,7 +52,7 @@ namespace SolreTec.Cappadocia.States
             {
                 Info = new PSplitPilotInfo()
             }
-            , deviceIndex: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(OnServerResponse, OnServerRequestError);
+            , playerId: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(OnServerResponse, OnServerRequestError);
         }
 
         private void OnServerResponse(PClientResponse response)
@@ -83,7 +83,7 @@ namespace SolreTec.Cappadocia.States
 
                 // A running earlier game must finish first; the state re-enters after one second
                 // to ask again.
-                if (res.State.GameState != PCliState.Types.GameState.Unknown)
+                if (res.State.GameState != PEventGameState.Unknown)
                 {
                     Logger.Warn("GameState != Unknown => Previous game is still running. Retrying in 1 sec...");
                     AddOne(Parent.ReEnter, 1);

@@ -46,7 +46,7 @@ namespace SolreTec.Cappadocia.States
                 {
                     Place = (uint)PlayerIndex
                 }
-            }, deviceIndex: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(response =>
+            }, playerId: (uint)PlayerIndex).ObserveOnMainThread().Subscribe(response =>
             {
                 ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], false);
 
