@@ -24,6 +24,8 @@ namespace Tests
         {
             ToLobby(1);
             ToLobby(2);
+            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
+            _cabinet.Server.Charge(2, 2000 - (long)_cabinet.Server.Balance(2));
             SeatModel(1).Set("ViewBalance", 0UL);
             SeatModel(2).Set("ViewBalance", 0UL);
             MiniGamesController.main.CallLobbyInfo();
@@ -78,6 +80,8 @@ namespace Tests
         [Fact]
         public void ACashInShowsOnItsSeatAndRaisesTheBalance()
         {
+            _cabinet.Server.Charge(2, 2000 - (long)_cabinet.Server.Balance(2));
+            SeatModel(2).Set("ViewBalance", 0UL);
             MiniGamesController.main.CallLobbyInfo();
             Assert.True(Pump(() => Text(2, "UI/Balance") == "20.00"));
             Assert.True(_cabinet.Server.CashMove(2, 5000));
