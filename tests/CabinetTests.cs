@@ -55,7 +55,7 @@ namespace Tests
         [Fact]
         public void AGameTheServerDoesNotPlayShowsTheErrorAndReturnsToTheLobby()
         {
-            Enter(1, 4);
+            Enter(1, 3);
             Assert.True(Pump(() => Seat(1).CurrentGameObj && Seat(1).Lobby.activeSelf));
             Assert.Equal("Something went wrong", Text(1, "UI/Message"));
         }

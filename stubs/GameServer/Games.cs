@@ -8,10 +8,12 @@ namespace GameServer
     {
         public readonly StepGame Balloon = new StepGame(120, 150, 200, 300, 450, 700, 1100, 2000);
         public readonly SplitPilot SplitPilot = new SplitPilot();
+        public readonly StepGame Tower = new StepGame(110, 130, 160, 200, 250, 320, 420, 550, 750, 1000);
 
         public void Play(Server server, PClientRequest request, PClientResponse response)
         {
             if (request.Balloon != null) response.Balloon = PlayBalloon(server, request.PlaceId, request.Balloon);
+            if (request.Tower != null) response.Tower = PlayTower(server, request.PlaceId, request.Tower);
             if (request.SplitPilot != null) response.SplitPilot = SplitPilot.Play(server, request.PlaceId, request.SplitPilot);
         }
 
@@ -22,7 +24,7 @@ namespace GameServer
             if (request.Info)
             {
                 response.Info = new PBalloonInfo { Kfs = { Balloon.Kfs }, Bets = { server.Bets }, Flags = { server.Flags() } };
-                if ((round = Balloon.Open(place)) != null && round.Step >= 0) response.State = BalloonState(round);
+                if ((round = Balloon.Open(place)) != null) response.State = BalloonState(round);
             }
 
             if (request.Pull != null)
@@ -39,6 +41,45 @@ namespace GameServer
 
             return response;
         }
+
+        private PTowerGameResponse PlayTower(Server server, uint place, PTowerGameRequest request)
+        {
+            var response = new PTowerGameResponse { Trx = request.Trx, Status = PTowerGameStatus.PTowerStatusOk };
+            StepGame.Round round;
+            if (request.Info)
+            {
+                response.Info = new PTowerInfo { Kfs = { Tower.Kfs }, Bets = { server.Bets }, Flags = { server.Flags() } };
+                if ((round = Tower.Open(place)) != null) response.State = TowerState(round);
+            }
+
+            if (request.Pull != null)
+            {
+                if ((round = Tower.Pull(server, place, request.Pull.Bet.Bet)) == null) response.Status = PTowerGameStatus.PTowerStatusInsufficientBalance;
+                else response.State = TowerState(round);
+            }
+
+            if (request.Take != null)
+            {
+                if ((round = Tower.Take(server, place, request.Take.Bet.Id)) == null) response.Status = PTowerGameStatus.PTowerStatusError;
+                else response.Take = new PTowerTake { Bet = TowerBet(round, place) };
+            }
+
+            return response;
+        }
+
+        private static PTowerState TowerState(StepGame.Round round) => new PTowerState
+        {
+            Id = round.StateId, StepCount = (uint)round.Step, Bet = TowerBet(round, 0),
+            State = round.State switch
+            {
+                StepGame.Outcome.Lose => PTowerStateStatus.Lose,
+                StepGame.Outcome.Win => PTowerStateStatus.Win,
+                _ => PTowerStateStatus.InPlay,
+            },
+        };
+
+        private static PTowerBet TowerBet(StepGame.Round round, uint place) =>
+            new PTowerBet { Id = round.Id, StateId = round.StateId, Bet = round.Bet, Win = round.Win, PlaceId = place };
 
         private static PBalloonState BalloonState(StepGame.Round round) => new PBalloonState
         {

@@ -51,7 +51,7 @@ namespace SolreTec.Tower.States
             {
                 // When the tower is switched off, the player is sent to the lobby and none of the
                 // response is applied.
-                if (Model.GetBool("TowerOff", false))
+                if (org.ElvoMex.Core.Settings.Model.GetBool("TowerOff", false))
                 {
                     GameDisabledToLobby();
                     return;

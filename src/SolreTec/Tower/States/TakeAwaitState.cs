@@ -19,7 +19,7 @@ namespace SolreTec.Tower.States
         /// Reads the stored round state for this seat, so the Take request needs an active bet and
         /// state id.
         /// </summary>
-        private PTowerState State => Model.Get<PTowerState>($"P{PlayerIndex}State");
+        private PTowerState State => org.ElvoMex.Core.Settings.Model.Get<PTowerState>($"P{PlayerIndex}State");
 
         #region FSM
 
