@@ -1,5 +1,6 @@
 // The games of the stand-in server: each request section of a game gets that game's answer,
 // with the request's trx echoed in it.
+using System.Collections.Generic;
 using ZalmeNo.Internal.Proto.QuadaNia;
 
 namespace GameServer
@@ -9,10 +10,20 @@ namespace GameServer
         public readonly StepGame Balloon = new StepGame(120, 150, 200, 300, 450, 700, 1100, 2000);
         public readonly SplitPilot SplitPilot = new SplitPilot();
         public readonly StepGame Tower = new StepGame(110, 130, 160, 200, 250, 320, 420, 550, 750, 1000);
+        public readonly StepGame Frog = new StepGame(115, 135, 160, 190, 230, 280, 340, 420, 520, 650);
+
+        /// <summary>
+        /// The chance that a hop that survives also earns the moped bonus, half the bet, paid at
+        /// once.
+        /// </summary>
+        public double FrogBonusChance { get; set; } = 0.15;
+
+        private readonly Dictionary<uint, ulong> _frogPrizes = new Dictionary<uint, ulong>();
 
         public void Play(Server server, PClientRequest request, PClientResponse response)
         {
             if (request.Balloon != null) response.Balloon = PlayBalloon(server, request.PlaceId, request.Balloon);
+            if (request.Frog != null) response.Frog = PlayFrog(server, request.PlaceId, request.Frog);
             if (request.Tower != null) response.Tower = PlayTower(server, request.PlaceId, request.Tower);
             if (request.SplitPilot != null) response.SplitPilot = SplitPilot.Play(server, request.PlaceId, request.SplitPilot);
         }
@@ -66,6 +77,55 @@ namespace GameServer
 
             return response;
         }
+
+        private PFrogGameResponse PlayFrog(Server server, uint place, PFrogGameRequest request)
+        {
+            var response = new PFrogGameResponse { Trx = request.Trx, Status = PFrogGameStatus.PFrogStatusOk };
+            StepGame.Round round;
+            if (request.Info)
+            {
+                response.Info = new PFrogInfo { Kfs = { Frog.Kfs }, Bets = { server.Bets }, Flags = { server.Flags() } };
+                if ((round = Frog.Open(place)) != null) response.State = FrogState(round, place);
+            }
+
+            if (request.Pull != null)
+            {
+                if (Frog.Open(place) == null) _frogPrizes.Remove(place);
+                if ((round = Frog.Pull(server, place, request.Pull.Bet.Bet)) == null) response.Status = PFrogGameStatus.PFrogStatusInsufficientBalance;
+                else
+                {
+                    if (round.State == StepGame.Outcome.InPlay && server.Random.NextDouble() < FrogBonusChance)
+                    {
+                        _frogPrizes[place] = _frogPrizes.GetValueOrDefault(place) + round.Bet / 2;
+                        server.Charge(place, (long)round.Bet / 2);
+                    }
+
+                    response.State = FrogState(round, place);
+                }
+            }
+
+            if (request.Take != null)
+            {
+                if ((round = Frog.Take(server, place, request.Take.Bet.Id)) == null) response.Status = PFrogGameStatus.PFrogStatusError;
+                else response.Take = new PFrogTake { Bet = FrogBet(round, place) };
+            }
+
+            return response;
+        }
+
+        private PFrogState FrogState(StepGame.Round round, uint place) => new PFrogState
+        {
+            Id = round.StateId, StepCount = (uint)round.Step, Bet = FrogBet(round, 0), PrizeSum = _frogPrizes.GetValueOrDefault(place),
+            State = round.State switch
+            {
+                StepGame.Outcome.Lose => PFrogStateStatus.Lose,
+                StepGame.Outcome.Win => PFrogStateStatus.Win,
+                _ => PFrogStateStatus.InPlay,
+            },
+        };
+
+        private static PFrogBet FrogBet(StepGame.Round round, uint place) =>
+            new PFrogBet { Id = round.Id, StateId = round.StateId, Bet = round.Bet, Win = round.Win, PlaceId = place };
 
         private static PTowerState TowerState(StepGame.Round round) => new PTowerState
         {
