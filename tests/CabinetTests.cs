@@ -53,14 +53,6 @@ namespace Tests
         }
 
         [Fact]
-        public void AGameTheServerDoesNotPlayShowsTheErrorAndReturnsToTheLobby()
-        {
-            Enter(1, 3);
-            Assert.True(Pump(() => Seat(1).CurrentGameObj && Seat(1).Lobby.activeSelf));
-            Assert.Equal("Something went wrong", Text(1, "UI/Message"));
-        }
-
-        [Fact]
         public void AGameSwitchedOffLeavesTheCarouselAndIsRefusedWhilePicked()
         {
             SolreTec.Settings.Model.Set("PlinkoOff", true);

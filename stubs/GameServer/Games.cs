@@ -9,6 +9,7 @@ namespace GameServer
     {
         public readonly StepGame Balloon = new StepGame(120, 150, 200, 300, 450, 700, 1100, 2000);
         public readonly SplitPilot SplitPilot = new SplitPilot();
+        public readonly Plinko Plinko = new Plinko();
         public readonly StepGame Tower = new StepGame(110, 130, 160, 200, 250, 320, 420, 550, 750, 1000);
         public readonly StepGame Frog = new StepGame(115, 135, 160, 190, 230, 280, 340, 420, 520, 650);
 
@@ -24,6 +25,7 @@ namespace GameServer
         {
             if (request.Balloon != null) response.Balloon = PlayBalloon(server, request.PlaceId, request.Balloon);
             if (request.Frog != null) response.Frog = PlayFrog(server, request.PlaceId, request.Frog);
+            if (request.Plinko != null) response.Plinko = Plinko.Play(server, request.PlaceId, request.Plinko);
             if (request.Tower != null) response.Tower = PlayTower(server, request.PlaceId, request.Tower);
             if (request.SplitPilot != null) response.SplitPilot = SplitPilot.Play(server, request.PlaceId, request.SplitPilot);
         }

@@ -87,15 +87,14 @@ namespace SolreTec.Plinko
         {
             PlinkoGate gate;
 
-            // A bonus ball goes to a random bonus gate. A set gate id always uses Gates[0],
-            // whatever its value.
+            // A bonus ball goes to a random bonus gate; a set gate id picks that gate.
             if (data.State == DropData.BallTypes.Bonus)
             {
                 gate = BonusGates[Random.Range(0, BonusGates.Length)];
             }
             else if (data.TargetGateID > -1)
             {
-                gate = Gates[0];
+                gate = Gates[data.TargetGateID];
                 gate.RedrawNextKF();
             }
             else
