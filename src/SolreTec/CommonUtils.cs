@@ -72,7 +72,7 @@ namespace SolreTec
                 "UnderConstruction" => "UnderConstruction",
                 "Update" => "Update",
                 "GamesChangedReload" => Model.GetString("GamesChangeNeedReload"),
-                "NeedLangUpdate" => SceneSelectGameLoad,
+                "LangUpdateReload" => SceneSelectGameLoad,
                 _ => null
             };
         }
