@@ -171,10 +171,10 @@ namespace Tests
         [Fact]
         public void ASwitchedOffBalloonSendsTheSeatBackToTheLobby()
         {
-            _cabinet.Server.SetFlag("BalloonOff", "true");
             try
             {
                 Enter(1, 0);
+                _cabinet.Server.SetFlag("BalloonOff", "true");
                 _heard.Next("UI_ShowGameDisabled");
                 Assert.True(Pump(() => Seat(1).Lobby.activeSelf && Text(1, "UI/Message") == "Game disabled"));
             }

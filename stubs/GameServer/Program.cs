@@ -8,7 +8,7 @@ namespace GameServer
     public static class Program
     {
         private const string Help = "commands: cashin PLACE AMOUNT, cashout PLACE AMOUNT (in hundredths), " +
-                                    "flag KEY VALUE (e.g. flag TowerOff true), balances, quit";
+                                    "jackpot PLACE AMOUNT, finalbonus PLACE AMOUNT, flag KEY VALUE (e.g. flag TowerOff true), balances, quit";
 
         public static void Main(string[] args)
         {
@@ -31,6 +31,11 @@ namespace GameServer
                         case "cashout":
                             var amount = long.Parse(words[2]) * (words[0] == "cashin" ? 1 : -1);
                             Console.WriteLine(server.CashMove(uint.Parse(words[1]), amount) ? "pushed" : "refused");
+                            break;
+                        case "jackpot":
+                        case "finalbonus":
+                            server.Award(words[0] == "jackpot", uint.Parse(words[1]), long.Parse(words[2]));
+                            Console.WriteLine("pushed");
                             break;
                         case "flag":
                             server.SetFlag(words[1], words[2]);

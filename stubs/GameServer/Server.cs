@@ -188,6 +188,24 @@ namespace GameServer
         }
 
         /// <summary>
+        /// A jackpot or a final bonus won at a place, credited and pushed with the new balances.
+        /// </summary>
+        public void Award(bool jackpot, uint place, long amount)
+        {
+            var ev = jackpot
+                ? new PGameEvent { Jackpot = new PGameEventJackpot { Place = place, Amount = amount, Jackpot = new PEventJackpot { JackpotName = "Jackpot" } } }
+                : new PGameEvent { FinalBonus = new PGameEventFinalBonus { Place = place, Amount = amount } };
+            var push = new PClientResponse { Event = ev };
+            lock (Lock)
+            {
+                Charge(place, amount);
+                push.Balances.Add(Balances());
+            }
+
+            Push(push);
+        }
+
+        /// <summary>
         /// Sends a response with an empty trx to every connected client.
         /// </summary>
         public void Push(PClientResponse push)

@@ -71,7 +71,11 @@ namespace org.ElvoMex.Tools.Internal {
     }
 
     private AResponseHolder<RS> CreateHolder(ByteString trx) {
+#if UNITY_WEBGL
+      return new ResponseHolderWeb<RS>(trx);
+#else
       return new ResponseHolder<RS>(trx);
+#endif
     }
   }
 }

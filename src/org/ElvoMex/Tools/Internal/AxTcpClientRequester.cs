@@ -25,7 +25,12 @@ namespace org.ElvoMex.Tools.Internal {
         public ITcpTransport<RQ, RS> TcpTransport => _tcpTransport;
 
         protected AxTcpClientRequester() {
+#if UNITY_WEBGL
+      // A browser build has no sockets: its page carries the packets over its web socket.
+      _tcpTransport = new AxTcpWebClient<RQ, RS>();
+#else
       _tcpTransport = new AxTcpClient<RQ, RS>();
+#endif
       TcpTransport.OnReceive = OnReceive;
       TcpTransport.OnDispose = OnDispose;
     }

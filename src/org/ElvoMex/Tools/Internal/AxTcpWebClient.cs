@@ -20,8 +20,9 @@ namespace org.ElvoMex.Tools.Internal {
                 LOG.Info("Create WebSocketBridge");
                 var bridgeObject = UnityEngine.Object.Instantiate(new GameObject());
                 bridgeObject.AddComponent<WebSocketBridge>();
-                WebSocketBridge.Instance.OnMessageReceived += OnReceiveCallback;
             }
+
+            WebSocketBridge.Instance.OnMessageReceived += OnReceiveCallback;
             
             Connect();
         }
