@@ -18,9 +18,7 @@ namespace Tests
         public BalloonTests(Cabinet cabinet)
         {
             _cabinet = cabinet;
-            var open = _cabinet.Server.Games.Balloon.Open(1);
-            if (open != null) _cabinet.Server.Games.Balloon.Take(_cabinet.Server, 1, open.Id);
-            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
+            _cabinet.SetBalance(1, 10000, _cabinet.Server.Games.Balloon);
             _heard = new Heard(SeatModel(1), "AwaitingBet", "GameLost", "GameWon", "TakeMoney", "UI_CantLeaveToLobby",
                 "UI_ShowGameDisabled", "UI_ShowErrorMessage", "UI_InsufficientBalance");
         }

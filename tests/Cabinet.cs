@@ -38,6 +38,17 @@ namespace Tests
             Assert.True(Pump(() => Seat(2) != null));
         }
 
+        /// <summary>
+        /// Settles the round that the game has open at the place, if any, then sets the place's
+        /// balance on the server, with no push.
+        /// </summary>
+        public void SetBalance(uint place, ulong balance, server::GameServer.StepGame game = null)
+        {
+            var open = game?.Open(place);
+            if (open != null) game.Take(Server, place, open.Id);
+            Server.Charge(place, (long)balance - (long)Server.Balance(place));
+        }
+
         public static MiniGamePlayer Seat(int index) => MiniGamesController.ActivePlayers.GetValueOrDefault(index);
         public static DynamicModel SeatModel(int index) => Seat(index).binderScope.Model;
 

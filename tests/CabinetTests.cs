@@ -24,8 +24,8 @@ namespace Tests
         {
             ToLobby(1);
             ToLobby(2);
-            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
-            _cabinet.Server.Charge(2, 2000 - (long)_cabinet.Server.Balance(2));
+            _cabinet.SetBalance(1, 10000);
+            _cabinet.SetBalance(2, 2000);
             SeatModel(1).Set("ViewBalance", 0UL);
             SeatModel(2).Set("ViewBalance", 0UL);
             MiniGamesController.main.CallLobbyInfo();
@@ -72,7 +72,7 @@ namespace Tests
         [Fact]
         public void ACashInShowsOnItsSeatAndRaisesTheBalance()
         {
-            _cabinet.Server.Charge(2, 2000 - (long)_cabinet.Server.Balance(2));
+            _cabinet.SetBalance(2, 2000);
             SeatModel(2).Set("ViewBalance", 0UL);
             MiniGamesController.main.CallLobbyInfo();
             Assert.True(Pump(() => Text(2, "UI/Balance") == "20.00"));

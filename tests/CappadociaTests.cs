@@ -17,7 +17,7 @@ namespace Tests
         public CappadociaTests(Cabinet cabinet)
         {
             _cabinet = cabinet;
-            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
+            _cabinet.SetBalance(1, 10000);
             _heard = new Heard(SeatModel(1), "AwaitingBet", "StartFly", "TakeMoney", "GameLost", "UI_CantLeaveToLobby");
         }
 

@@ -16,10 +16,8 @@ namespace Tests
         public FroggerTests(Cabinet cabinet)
         {
             _cabinet = cabinet;
-            var open = _cabinet.Server.Games.Frog.Open(1);
-            if (open != null) _cabinet.Server.Games.Frog.Take(_cabinet.Server, 1, open.Id);
             _cabinet.Server.Games.FrogBonusChance = 0;
-            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
+            _cabinet.SetBalance(1, 10000, _cabinet.Server.Games.Frog);
             _heard = new Heard(SeatModel(1), "AwaitingBet", "GameLost", "GameWon", "TakeMoney", "UI_CantLeaveToLobby", "SpawnMoped");
         }
 

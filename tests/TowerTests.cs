@@ -16,9 +16,7 @@ namespace Tests
         public TowerTests(Cabinet cabinet)
         {
             _cabinet = cabinet;
-            var open = _cabinet.Server.Games.Tower.Open(1);
-            if (open != null) _cabinet.Server.Games.Tower.Take(_cabinet.Server, 1, open.Id);
-            _cabinet.Server.Charge(1, 10000 - (long)_cabinet.Server.Balance(1));
+            _cabinet.SetBalance(1, 10000, _cabinet.Server.Games.Tower);
             _heard = new Heard(SeatModel(1), "AwaitingBet", "GameLost", "GameWon", "TakeMoney", "UI_ShowWinSum", "UI_CantLeaveToLobby");
         }
 
