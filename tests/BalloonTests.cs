@@ -1,6 +1,11 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using org.ElvoMex.Core.Model;
+using org.ElvoMex.Tools.Internal;
 using SolreTec;
+using SolreTec.Common.Internal.Client;
+using SolreTec.MiniAppsCommon.Client;
 using Xunit;
 using static Tests.Cabinet;
 
@@ -164,6 +169,28 @@ namespace Tests
             _cabinet.Server.Charge(1, -10000);
             Pull("UI_ShowErrorMessage");
             Assert.True(Pump(() => Seat(1).Lobby.activeSelf && Text(1, "UI/Message") == "Something went wrong"));
+        }
+
+        [Fact]
+        public void AnUnreachableServerShowsTheErrorAndTheSeatPlaysOnceItIsBack()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)closed.LocalEndpoint).Port }, MiniAppsGameClient.Instance);
+            try
+            {
+                Enter(1, 0);
+                _heard.Next("UI_ShowErrorMessage");
+                Assert.True(Pump(() => Seat(1).Lobby.activeSelf && Text(1, "UI/Message") == "Something went wrong"));
+            }
+            finally
+            {
+                GameClient.Instance.Init(_cabinet.Main.Config, MiniAppsGameClient.Instance);
+                Assert.True(Pump(() => GameClient.Instance.Connected));
+            }
+
+            EnterBalloon();
         }
 
         [Fact]

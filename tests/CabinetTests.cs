@@ -1,7 +1,15 @@
 using System.Linq;
+using System.Threading;
+using log4net;
+using log4net.Appender;
+using log4net.Config;
+using log4net.Core;
+using log4net.Repository.Hierarchy;
 using SolreTec;
+using SolreTec.Common.Internal.Client;
 using SolreTec.LobbyCarousel;
 using TMPro;
+using UnityEngine;
 using Xunit;
 using static Tests.Cabinet;
 
@@ -82,6 +90,31 @@ namespace Tests
             Assert.Equal("Cash in", Text(2, "Popups/CashIn/Title"));
             Assert.True(_cabinet.Server.CashMove(2, -5000));
             Assert.True(Pump(() => Text(2, "UI/Balance") == "20.00"));
+        }
+
+        [Fact]
+        public void ANewSeatHasStartedWhenTheLobbyReplyOfItsFirstFrameReachesIt()
+        {
+            if (Seat(5) != null) MiniGamesController.main.RemovePlayer(5);
+            EngineHost.Frame(0.02f);
+            var errors = new MemoryAppender { Threshold = Level.Error };
+            BasicConfigurator.Configure(LogManager.GetRepository(typeof(Debug).Assembly), errors);
+            try
+            {
+                MiniGamesController.main.CallLobbyInfo();
+                Thread.Sleep(300);
+                // As in a frame: the client hands on the replies in, then the device loop makes a seat.
+                GameClient.Instance.Update();
+                MiniGamesController.main.CreateNewPlayer(5);
+                Thread.Sleep(100);
+                Run(0.5f);
+                Assert.Empty(errors.GetEvents());
+            }
+            finally
+            {
+                ((Hierarchy)LogManager.GetRepository(typeof(Debug).Assembly)).Root.RemoveAppender(errors);
+                MiniGamesController.main.RemovePlayer(5);
+            }
         }
 
         [Fact]

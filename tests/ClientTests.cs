@@ -95,6 +95,23 @@ namespace Tests
         }
 
         [Fact]
+        public void ACashInMadeWhileCutOffReachesTheSeatOnceTheClientIsBack()
+        {
+            var closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            closed.Stop();
+            _cabinet.SetBalance(2, 2000);
+            SeatModel(2).Set("BalanceValue", 2000UL);
+            GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)closed.LocalEndpoint).Port }, MiniAppsGameClient.Instance);
+            Assert.True(Pump(() => !GameClient.Instance.Connected));
+            Assert.True(_cabinet.Server.CashMove(2, 5000));
+            GameClient.Instance.Init(_cabinet.Main.Config, MiniAppsGameClient.Instance);
+            Assert.True(Pump(() => SeatModel(2).Get<ulong>("BalanceValue") == 7000));
+            Assert.Equal(7000, Model.GetLong("P2BalanceReal"));
+            _cabinet.SetBalance(2, 2000);
+        }
+
+        [Fact]
         public void BetIndexWrapsAndClampsOverTheBetArray()
         {
             var seat = SeatModel(1);

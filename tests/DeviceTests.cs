@@ -67,15 +67,29 @@ namespace Tests
 
             Object.Destroy(_cabinet.Main.Devices);
             EngineHost.Frame(0.02f);
-            Command("mouse plug 8");
             _cabinet.Main.Devices = new GameObject("Devices", typeof(MultiDeviceManager));
-            Assert.True(Pump(() => Device("mouse:8")?.IsConnected == true));
             Command("mouse plug 7");
             Assert.True(Pump(() => Device("mouse:7")?.IsConnected == true));
             Assert.Equal(seat, Device("mouse:7").PlayerIndex);
-            Assert.NotEqual(seat, Device("mouse:8").PlayerIndex);
             Command("mouse unplug 7");
-            Command("mouse unplug 8");
+        }
+
+        [Fact]
+        public void OnceEveryPlaceIsSavedANewDeviceTakesOneWhoseDeviceIsGoneAndGetsItsSeat()
+        {
+            Command("mouse plug 11");
+            Command("mouse plug 12");
+            Command("mouse plug 13");
+            Assert.True(Pump(() => Enumerable.Range(1, 5).All(i => Devices.Any(d => d.PlayerIndex == i && d.IsConnected))));
+            var place = Device("mouse:12").PlayerIndex;
+            Command("mouse unplug 12");
+            Command("plug 3");
+            Assert.True(Pump(() => Device(Joystick(3))?.IsConnected == true));
+            Assert.Equal(place, SeatOf(Joystick(3)));
+            Assert.True(Pump(() => Seat(place) != null && !Seat(place).DisconnectMessage.DisconnectVisible));
+            Command("unplug 3");
+            Command("mouse unplug 11");
+            Command("mouse unplug 13");
         }
 
         [Fact]

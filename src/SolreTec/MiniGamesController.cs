@@ -202,23 +202,16 @@ namespace SolreTec
 
         /// <summary>
         /// Asks the server for the lobby info. Its reply goes to the client's modules, which apply
-        /// its balances, then rebuilds the enabled games. With no connection the request fails at
-        /// once and the lobby keeps what it has.
+        /// its balances, then rebuilds the enabled games. With no connection the request fails and
+        /// the lobby keeps what it has.
         /// </summary>
         public void CallLobbyInfo()
         {
-            try
+            MiniAppsGameClient.Instance.LobbyRequest().Subscribe(res =>
             {
-                MiniAppsGameClient.Instance.LobbyRequest().Subscribe(res =>
-                {
-                    MiniAppsGameClient.Instance.ResponseHandle(res);
-                    rq(res);
-                }, e => Log.Warn($"Lobby request failed: {e.Message}"));
-            }
-            catch (TcpException e)
-            {
-                Log.Warn($"Lobby request not sent: {e.Message}");
-            }
+                MiniAppsGameClient.Instance.ResponseHandle(res);
+                rq(res);
+            }, e => Log.Warn($"Lobby request failed: {e.Message}"));
         }
 
         /// <summary>

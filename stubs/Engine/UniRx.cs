@@ -1,4 +1,4 @@
-// Stand-in for UniRx: hands on to System.Reactive (Start, Select, Timeout, Subscribe) and adds
+// Stand-in for UniRx: hands on to System.Reactive (Start, Throw, Select, Where, Timeout, Subscribe) and adds
 // what Rx lacks: ObserveOnMainThread over the frame loop's main-thread queue, OnErrorRetry,
 // DoOnError, ObserveEveryValueChanged, AddTo and CompositeDisposable.
 extern alias rx;
@@ -16,7 +16,10 @@ namespace UniRx
         private static readonly SynchronizationContext MainThread = new MainThreadContext();
 
         public static IObservable<T> Start<T>(Func<T> function) => Rx.Start(function);
+        public static IObservable<T> Throw<T>(Exception error) => Rx.Throw<T>(error);
         public static IObservable<TR> Select<T, TR>(this IObservable<T> source, Func<T, TR> selector) => Rx.Select(source, selector);
+        public static IObservable<T> Where<T>(this IObservable<T> source, Func<T, bool> predicate) => Rx.Where(source, predicate);
+        public static IObservable<T> First<T>(this IObservable<T> source) => Rx.FirstAsync(source);
         public static IObservable<T> Timeout<T>(this IObservable<T> source, TimeSpan dueTime) => Rx.Timeout(source, dueTime);
         public static IObservable<T> DoOnError<T>(this IObservable<T> source, Action<Exception> onError) => Rx.Do(source, _ => { }, onError);
 

@@ -11,7 +11,8 @@ namespace SolreTec.Common.Device
     /// The base of the device managers. It pairs each device its subclass finds with a player's
     /// device, which has a seat from 1, publishes them as the global "PlayersDevices" and saves
     /// them to DeviceFileName in DataFolder. The saved list is loaded back on Awake, so a known
-    /// device keeps its seat and keys. A device no longer found stays in the list with id -1.
+    /// device keeps its seat and keys. A device no longer found stays in the list with id -1,
+    /// until a new device takes its place.
     /// </summary>
     public abstract class ADeviceManager : Binder
     {
@@ -47,13 +48,19 @@ namespace SolreTec.Common.Device
                 var player = playerDevices.FirstOrDefault(p => p.Location == device.Location);
                 if (player == null)
                 {
+                    // A new device takes a free place; once places 1..MaxPlayerCount are all saved, it
+                    // takes the first of them whose device is not connected.
+                    var max = Model.Get("MaxPlayerCount", 8);
                     var seat = Enumerable.Range(1, playerDevices.Count + 1).First(i => playerDevices.All(p => p.PlayerIndex != i));
+                    var gone = seat > max ? playerDevices.FirstOrDefault(p => p.PlayerIndex <= max && devices.All(d => d.Location != p.Location)) : null;
+                    if (gone != null) seat = gone.PlayerIndex;
                     player = new APlayerDevice
                     {
                         PlayerIndex = seat, Location = device.Location,
                         DeviceKeyboardData = new DeviceKeyboardData { ColorType = GlobalCfg.GetPlayerColorAtIndex(seat) },
                     };
-                    playerDevices.Add(player);
+                    if (gone != null) playerDevices[playerDevices.IndexOf(gone)] = player;
+                    else playerDevices.Add(player);
                 }
 
                 player.DeviceId = device.Id;

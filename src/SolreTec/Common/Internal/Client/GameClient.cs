@@ -13,7 +13,7 @@ namespace SolreTec.Common.Internal.Client
     /// The one connection to the game server. Update runs on the main thread every frame: it
     /// matches the responses that arrived to their requests, hands pushed responses (those with
     /// an empty trx) to the handler, and keeps the connection alive, subscribing again through
-    /// the handler after a reconnect.
+    /// the handler after a reconnect and handing it the reply.
     /// </summary>
     public class GameClient : AxTcpClientRequester<PClientRequest, PClientResponse>
     {
@@ -51,12 +51,19 @@ namespace SolreTec.Common.Internal.Client
 
         /// <summary>
         /// trx, when given, becomes the request's trx; else the request keeps its own or gets a
-        /// new one.
+        /// new one. A request that can't be sent fails through the observable, as a timeout does.
         /// </summary>
         public IObservable<PClientResponse> Request(PClientRequest request, ByteString trx = null)
         {
             if (trx != null) request.Trx = trx;
-            return ObservableSend(request);
+            try
+            {
+                return ObservableSend(request);
+            }
+            catch (TcpException e)
+            {
+                return Observable.Throw<PClientResponse>(e);
+            }
         }
 
         public void Update()
@@ -66,7 +73,7 @@ namespace SolreTec.Common.Internal.Client
             var connected = Connected;
             if (connected && !_connected && _everConnected)
             {
-                _handler?.RequestReconnect().Subscribe(_ => { }, e => log.Warn($"Resubscribe failed: {e.Message}"));
+                _handler?.RequestReconnect().Subscribe(_handler.ResponseHandle, e => log.Warn($"Resubscribe failed: {e.Message}"));
             }
 
             _everConnected |= connected;

@@ -111,6 +111,15 @@ namespace org.ElvoMex.Tools.Internal {
     }
 
     private IObservable<RS> ObservableSendRequest(RQ request, AResponseHolder<RS> holder) {
+#if UNITY_WEBGL
+      // The browser's holder takes no lock and the page has one thread: the answer is awaited
+      // frame by frame, until the holder says it is in.
+      TcpTransport.Send(request);
+      return holder.ObserveEveryValueChanged(h => h.IsReady()).Where(ready => ready).First().Select(_ => {
+        if (holder.Error != null) throw holder.Error;
+        return holder.Response;
+      });
+#else
       return Observable.Start(() => {
         TcpTransport.Send(request);
         lock (holder.LockObject) {
@@ -118,6 +127,7 @@ namespace org.ElvoMex.Tools.Internal {
           return holder.Response;
         }
       });
+#endif
     }
 
     private void OnDispose() {
