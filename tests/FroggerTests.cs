@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using SolreTec;
+using SolreTec.LobbyCarousel;
 using Xunit;
 using static Tests.Cabinet;
 
@@ -97,6 +100,25 @@ namespace Tests
             Command("release 1 B0");
             Assert.True(_heard.Count("UI_CantLeaveToLobby") > 0);
             Assert.False(Seat(1).Lobby.activeSelf);
+        }
+
+        [Fact]
+        public void ASwitchedOffFroggerSendsTheSeatBackToTheLobby()
+        {
+            ToLobby(1);
+            _cabinet.Server.SetFlag("FrogOff", "true");
+            try
+            {
+                ((CarouselItemLobby)Carousel(1).items.First(i => ((CarouselItemLobby)i).Game.GameID == 2)).Click();
+                Assert.True(Pump(() => Seat(1).Lobby.activeSelf && Text(1, "UI/Message") == "Game disabled"));
+                Assert.True(Pump(() => !MiniGamesController.main.AvailableGameIndexes.Contains(2)));
+            }
+            finally
+            {
+                _cabinet.Server.SetFlag("FrogOff", "false");
+                MiniGamesController.main.CallLobbyInfo();
+                Assert.True(Pump(() => MiniGamesController.main.AvailableGameIndexes.Count == 5));
+            }
         }
     }
 }

@@ -16,6 +16,7 @@ namespace Tests
     {
         private readonly Cabinet _cabinet;
         private readonly Heard _heard;
+        private ulong _shownWhileFalling;
 
         public PlinkoTests(Cabinet cabinet)
         {
@@ -40,6 +41,7 @@ namespace Tests
             SeatModel(1).EventManager.Bind("OnPlinkoBallDropDataChanged", keep);
             Click(1, "B0");
             Assert.True(Pump(() => SeatModel(1).GetInt("ActiveBallsCount") > 0));
+            _shownWhileFalling = SeatModel(1).Get<ulong>("ViewBalance");
             Assert.True(Pump(() => SeatModel(1).GetInt("ActiveBallsCount") == 0 && SeatModel(1).Get("FreeGamesQueue", new System.Collections.Generic.Queue<DropData>()).Count == 0
                                    && !SeatModel(1).GetBool("IsGamePaused"), 20));
             SeatModel(1).EventManager.UnBind("OnPlinkoBallDropDataChanged", keep);
@@ -64,6 +66,8 @@ namespace Tests
             Assert.Equal(DropData.BallTypes.Win, drop.State);
             Assert.Equal(bet * drop.TargetKF / 100, drop.WinAmount);
             Assert.Equal(10000 - bet + drop.WinAmount, _cabinet.Server.Balance(1));
+            Assert.Equal(10000 - bet, _shownWhileFalling);
+            Assert.True(Pump(() => SeatModel(1).Get<ulong>("ViewBalance") == _cabinet.Server.Balance(1)));
             Assert.Equal(1, _heard.Count("BetWin"));
         }
 

@@ -76,6 +76,9 @@ namespace Tests
             {
                 fsm.Start(CommonUtils.GetReloadStateName());
                 Assert.Equal("GAME_MiniApps", SceneManager.GetActiveScene().name);
+                Settings.Model.Set("GamesChangeNeedReload", "GAME_Lobby");
+                fsm.Change(CommonUtils.GetReloadStateName());
+                Assert.Equal("GAME_Lobby", SceneManager.GetActiveScene().name);
                 Settings.Model.Set("UnderConstruction", true);
                 fsm.Change(CommonUtils.GetReloadStateName());
                 Assert.Equal("UnderConstruction", SceneManager.GetActiveScene().name);
@@ -84,6 +87,7 @@ namespace Tests
             {
                 Settings.Model.Set("NeedLangUpdate", false);
                 Settings.Model.Set("UnderConstruction", false);
+                Settings.Model.Remove("GamesChangeNeedReload");
                 SceneManager.LoadScene("GAME_MiniApps");
             }
         }

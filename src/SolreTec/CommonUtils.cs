@@ -30,6 +30,7 @@ namespace SolreTec
             fsm.Add(new SUpdate());
             fsm.Add(new SGameBlocked());
             fsm.Add(new SLangUpdateReload());
+            fsm.Add(new SGamesChangedReload());
         }
 
         /// <summary>

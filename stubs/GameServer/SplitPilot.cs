@@ -1,7 +1,8 @@
 // The stand-in server's split pilot: a bet starts a flight whose multiplier rises on every tick,
-// pushed with an empty trx, until it crashes at a point drawn at random when the flight starts.
-// A take before the crash pays bet × the multiplier at that tick; the flight still runs on to
-// its crash, which is pushed with the end state.
+// pushed with an empty trx, until it crashes. Each tick draws the crash at CrashChance, except the
+// first tick after the bet and the first after a take, so that the reply reaches its state before
+// a crash is pushed. A take before the crash pays bet × the multiplier at that tick; the flight
+// still runs on to its crash, which is pushed with the end state.
 using System;
 using System.Collections.Generic;
 using ZalmeNo.Internal.Proto.QuadaNia;
@@ -15,7 +16,7 @@ namespace GameServer
         public ulong TickMs { get; set; } = 200;
 
         /// <summary>
-        /// The chance of a crash on each tick.
+        /// The chance of a crash on each tick but the first after a bet or a take.
         /// </summary>
         public double CrashChance { get; set; } = 0.04;
 
@@ -24,6 +25,7 @@ namespace GameServer
             public ulong Bet;
             public ulong Value = 100;
             public bool Taken;
+            public bool Fresh = true;
         }
 
         public bool Flying(uint place) => _flights.ContainsKey(place);
@@ -50,7 +52,7 @@ namespace GameServer
                 if (flight == null || flight.Taken) response.Status = PSplitPilotStatus.Error;
                 else
                 {
-                    flight.Taken = true;
+                    flight.Taken = flight.Fresh = true;
                     var win = flight.Bet * flight.Value / 100;
                     server.Charge(place, (long)win);
                     response.State = State(flight);
@@ -78,7 +80,9 @@ namespace GameServer
             foreach (var (place, flight) in new Dictionary<uint, Flight>(_flights))
             {
                 var state = State(flight);
-                if (server.Random.NextDouble() < CrashChance)
+                var fresh = flight.Fresh;
+                flight.Fresh = false;
+                if (!fresh && server.Random.NextDouble() < CrashChance)
                 {
                     state.GameState = PEventGameState.Win;
                     _flights.Remove(place);

@@ -19,26 +19,65 @@ namespace SolreTec.Frogger.States
             AddEnter(Enter);
         }
 
+        #region FSM
+
         public void Enter()
+        {
+            SendInfoCall();
+        }
+
+        #region Private
+
+        private void SendInfoCall()
         {
             Model.Set(GD_Values.FrogJumpPosition, -1);
             Model.EventManager.Invoke("InitGame");
-            MiniAppsGameClient.Instance.Request(new PFrogGameRequest { Info = true }, null, (uint)PlayerIndex)
-                .ObserveOnMainThread().Subscribe(OnServerResponse, OnServerRequestError);
+
+            MiniAppsGameClient.Instance
+                .Request(new PFrogGameRequest
+                {
+                    Info = true
+                }, null, (uint)PlayerIndex)
+                .ObserveOnMainThread()
+                .Subscribe(OnServerResponse, OnServerRequestError);
         }
 
         private void OnServerResponse(PClientResponse response)
         {
             try
             {
+                // When Frogger is switched off, the player is sent to the lobby and none of the
+                // response is applied.
+                if (org.ElvoMex.Core.Settings.Model.GetBool("FrogOff", false))
+                {
+                    GameDisabledToLobby();
+                    return;
+                }
+
                 var frog = response.Frog;
-                if (frog.Info == null) throw new Exception("'Frog.Info' is null or empty!");
+                if (frog.Info == null)
+                {
+                    throw new Exception("'Frog.Info' is null or empty!");
+                }
+
                 ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], !Model.GetBool("IsReady"));
-                if (frog.Info.Kfs.Count == 0) throw new Exception("'Frog.Info.Kfs' is null or empty!");
+                if (frog.Info.Kfs.Count == 0)
+                {
+                    throw new Exception("'Frog.Info.Kfs' is null or empty!");
+                }
+
                 ServerToClient.Upd_Kfs(PlayerIndex, frog.Info.Kfs);
-                if (frog.Info.Bets.Count == 0) throw new Exception("'Frog.Info.Bets' is null or empty!");
+                if (frog.Info.Bets.Count == 0)
+                {
+                    throw new Exception("'Frog.Info.Bets' is null or empty!");
+                }
+
                 ServerToClient.Upd_BetArr(PlayerIndex, frog.Info.Bets);
-                if (!Model.ContainsKey("BetArrayIndex")) Model.Set("BetArrayIndex", 0);
+                if (!Model.ContainsKey("BetArrayIndex"))
+                {
+                    Model.Set("BetArrayIndex", 0);
+                }
+
                 Model.Set(GD_Values.RoadPartCount, frog.Info.Kfs.Count);
                 Model.Set(GD_Values.PrizeSumDelta, 0ul);
                 Model.Set("WinAmount", 0ul);
@@ -65,5 +104,9 @@ namespace SolreTec.Frogger.States
             Model.EventManager.Invoke("RestartGame");
             Parent.Change("BetAwait");
         }
+
+        #endregion
+
+        #endregion
     }
 }

@@ -158,7 +158,7 @@ namespace SolreTec.Plinko.States
 					        }
 				        }
 
-				        ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1]);
+				        ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], false);
 				        Model.Set("PlinkoBallDropData", dropData);
 				        // The new multipliers are kept with the drop and applied in SendDropEvent,
 				        // after the win or loss event has fired.

@@ -42,4 +42,12 @@ namespace SolreTec.Common.SystemSrc.States
     {
         public override string StateName => "LangUpdateReload";
     }
+
+    /// <summary>
+    /// The games list changed: the scene stored under "GamesChangeNeedReload" loads.
+    /// </summary>
+    public class SGamesChangedReload : SReloadState
+    {
+        public override string StateName => "GamesChangedReload";
+    }
 }
