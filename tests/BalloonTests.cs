@@ -202,6 +202,8 @@ namespace Tests
                 _cabinet.Server.SetFlag("BalloonOff", "true");
                 _heard.Next("UI_ShowGameDisabled");
                 Assert.True(Pump(() => Seat(1).Lobby.activeSelf && Text(1, "UI/Message") == "Game disabled"));
+                // The lobby reply of the seat's return lands before the flag goes off again.
+                Assert.True(Pump(() => !MiniGamesController.main.AvailableGameIndexes.Contains(0)));
             }
             finally
             {

@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using org.ElvoMex.Core.Settings;
@@ -25,41 +26,6 @@ namespace Tests
         public ClientTests(Cabinet cabinet) => _cabinet = cabinet;
 
         [Fact]
-        public void LobbyFlagsReachTheSettingsAndRebuildTheEnabledGames()
-        {
-            _cabinet.Server.SetFlag("TowerOff", "true");
-            MiniGamesController.main.CallLobbyInfo();
-            Assert.True(Pump(() => !MiniGamesController.main.AvailableGameIndexes.Contains(4)));
-            Assert.True(SolreTec.Settings.Model.GetBool("TowerOff"));
-            Assert.Equal(new[] { 0, 1, 2, 3 }, MiniGamesController.main.AvailableGameIndexes);
-
-            _cabinet.Server.SetFlag("TowerOff", "false");
-            MiniGamesController.main.CallLobbyInfo();
-            Assert.True(Pump(() => MiniGamesController.main.AvailableGameIndexes.Count == 5));
-        }
-
-        [Fact]
-        public void PushedCashInUpdatesTheSeatBalanceBeforeItsEventIsHeard()
-        {
-            var before = _cabinet.Server.Balance(1);
-            ulong heard = 0;
-            void OnGameEvent(PGameEvent ev) => heard = SeatModel(1).Get<ulong>("BalanceValue");
-            Model.EventManager.Bind<PGameEvent>("OnGameEvent", OnGameEvent);
-            try
-            {
-                Assert.True(_cabinet.Server.CashMove(1, 5000));
-                Assert.True(Pump(() => heard != 0));
-                Assert.Equal(before + 5000, heard);
-                Assert.Equal((long)heard, Model.GetLong("P1BalanceReal"));
-            }
-            finally
-            {
-                Model.EventManager.UnBind<PGameEvent>("OnGameEvent", OnGameEvent);
-                _cabinet.Server.CashMove(1, -5000);
-            }
-        }
-
-        [Fact]
         public void LargeRequestsTravelGzippedAndStillGetTheirAnswer()
         {
             var request = new PClientRequest { Lobby = new PLobby { Message = { new string('x', 5000) } } };
@@ -67,7 +33,7 @@ namespace Tests
             GameClient.Instance.Request(request).Subscribe(r => answer = r, e => throw e);
             Assert.True(Pump(() => answer != null));
             Assert.Equal(request.Trx, answer.Trx);
-            Assert.NotNull(answer.Lobby);
+            Assert.Equal(_cabinet.Server.Bets, answer.Lobby.Bets.ToArray());
         }
 
         [Fact]

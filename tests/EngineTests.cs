@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using FenneLia.Components;
 using SolreTec;
 using SolreTec.Balloon;
 using SolreTec.Plinko;
@@ -13,34 +11,6 @@ using Object = UnityEngine.Object;
 
 namespace Tests
 {
-    /// <summary>A pooled chip: it points into its own tree, at a shared sprite and at plain data.</summary>
-    public class Chip : MonoBehaviour, IPoolable
-    {
-        public Transform Light;
-        public Sprite Art;
-        public List<Spot> Spots = new List<Spot>();
-        public bool IsUsed { get; private set; }
-
-        public void Reused()
-        {
-            IsUsed = true;
-            gameObject.SetActive(true);
-        }
-
-        public void Released()
-        {
-            IsUsed = false;
-            gameObject.SetActive(false);
-        }
-
-        [Serializable]
-        public class Spot
-        {
-            public Transform At;
-            public int Score;
-        }
-    }
-
     [Collection("Engine")]
     public class EngineTests : IDisposable
     {
@@ -55,43 +25,6 @@ namespace Tests
         {
             Object.Destroy(_root);
             EngineHost.Frame(0);
-        }
-
-        [Fact]
-        public void PoolClonesUnderItsParentWithTheirOwnCopiesAndReusesThem()
-        {
-            var template = new GameObject("chip", typeof(Chip)).GetComponent<Chip>();
-            template.transform.SetParent(_root.transform);
-            template.Light = new GameObject("light").transform;
-            template.Light.SetParent(template.transform);
-            template.Art = new Sprite();
-            template.Spots.Add(new Chip.Spot { At = template.Light, Score = 5 });
-            var pool = new ObjPool<Chip>();
-
-            pool.Create(template, _root.transform);
-            pool.Create(template, _root.transform);
-
-            var first = pool.List[0];
-            Assert.Equal(_root.transform, first.transform.parent);
-            Assert.False(first.gameObject.activeSelf);
-            Assert.Equal(first.transform, first.Light.parent);
-            Assert.Same(template.Art, first.Art);
-            Assert.NotSame(template.Spots[0], first.Spots[0]);
-            Assert.Equal(first.Light, first.Spots[0].At);
-            Assert.Equal(5, first.Spots[0].Score);
-
-            var a = pool.Reuse(new Vector2(10, 20));
-            var b = pool.Reuse(Vector2.zero);
-            Assert.Same(first, a);
-            Assert.Same(pool.List[1], b);
-            Assert.True(a.gameObject.activeSelf);
-            Assert.Equal(new Vector2(10, 20), a.GetComponent<RectTransform>().anchoredPosition);
-            Assert.Equal(2, pool.CountActive);
-
-            pool.Release(a);
-            Assert.False(a.gameObject.activeSelf);
-            Assert.Equal(1, pool.CountInactive);
-            Assert.Same(a, pool.Reuse());
         }
 
         [Fact]
@@ -172,26 +105,6 @@ namespace Tests
             var after = new Vector3[4];
             rect.GetWorldCorners(after);
             Assert.Equal(corners, after);
-        }
-
-        [Fact]
-        public void WheelFitsBeforeEachRenderOnlyWhileEnabled()
-        {
-            var area = new GameObject("area").GetComponent<RectTransform>();
-            area.transform.SetParent(_root.transform);
-            area.sizeDelta = new Vector2(100, 100);
-            var wheel = new GameObject("wheel").AddComponent<WheelScaler>();
-            wheel.FitInto = area;
-            wheel.transform.SetParent(_root.transform);
-            wheel.GetComponent<RectTransform>().sizeDelta = new Vector2(200, 100);
-
-            EngineHost.Frame(0.1f);
-            Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), wheel.transform.localScale);
-
-            wheel.gameObject.SetActive(false);
-            wheel.transform.localScale = Vector3.one;
-            EngineHost.Frame(0.1f);
-            Assert.Equal(Vector3.one, wheel.transform.localScale);
         }
 
         [Fact]

@@ -87,11 +87,11 @@ namespace Tests
         {
             Server.LoseChance = 0;
             Server.BonusChance = 1;
-            var bet = EnterPlinko();
+            EnterPlinko();
             var drop = Drop();
             Assert.Equal(DropData.BallTypes.Bonus, drop.State);
             Assert.True(_heard.Count("ShowPlinkoWheel") >= 1);
-            Assert.True(_cabinet.Server.Balance(1) >= 10000 - bet);
+            Assert.True(Pump(() => SeatModel(1).Get<ulong>("ViewBalance") == _cabinet.Server.Balance(1)));
             Assert.Equal(_cabinet.Server.Balance(1), SeatModel(1).Get<ulong>("BalanceValue"));
             Assert.Equal(2, _heard.Count("AwaitingBet"));
         }

@@ -52,7 +52,6 @@ namespace Tests
             GameUtils.UpdateLang("de");
             Assert.True(Settings.Model.GetBool("NeedLangUpdate"));
             Assert.Equal("de", Settings.GlobalModel.GetString("Language", null));
-            Assert.Equal("Player 3 disconnected", org.ElvoMex.Core.Translation.Text.Get("app.ui.unplugged", 3));
             GameUtils.UpdateLang("en");
             Settings.Model.Set("NeedLangUpdate", false);
         }

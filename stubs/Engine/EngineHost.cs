@@ -22,7 +22,6 @@ namespace UnityEngine
         private static readonly ConcurrentQueue<string> ConsoleLines = new ConcurrentQueue<string>();
         private static readonly Dictionary<string, (string usage, Action<string[]> run)> Commands =
             new Dictionary<string, (string, Action<string[]>)>();
-        private static volatile bool _quit;
 
         /// <summary>
         /// Runs at the end of every frame, after LateUpdate and the destroys.
@@ -89,21 +88,19 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs frames at a steady rate until Quit is called.
+        /// Runs frames at a steady rate until the process ends.
         /// </summary>
         public static void Run(int framesPerSecond)
         {
             var dt = 1f / framesPerSecond;
             var clock = Stopwatch.StartNew();
-            for (long frame = 1; !_quit; frame++)
+            for (long frame = 1; ; frame++)
             {
                 Frame(dt);
                 var wait = (int)(frame * 1000 / framesPerSecond - clock.ElapsedMilliseconds);
                 if (wait > 0) Thread.Sleep(wait);
             }
         }
-
-        public static void Quit() => _quit = true;
 
         /// <summary>
         /// Reads console lines on a thread of their own and runs them as commands on the main

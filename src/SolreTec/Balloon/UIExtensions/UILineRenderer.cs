@@ -1,10 +1,10 @@
+// Stand-in for the line renderer of Unity UI Extensions, an asset that is not here.
 using UnityEngine.UI;
 
 namespace SolreTec.Balloon.UIExtensions
 {
     /// <summary>
-    /// Stand-in for the Unity UI Extensions line renderer: it holds the points of the line and
-    /// draws nothing.
+    /// Holds the points of the line and draws nothing.
     /// </summary>
     public class UILineRenderer : MaskableGraphic
     {

@@ -42,7 +42,9 @@ namespace SolreTec.Common.Device
         DoubleButton = 2,
         ScrollMoveDown = 3,
         ScrollMoveUp = 4,
-        // The main action of the lobby and of each game: devices report it as FirstButton.
+        /// <summary>
+        /// The main action of the lobby and of each game: devices report it as FirstButton.
+        /// </summary>
         PullButton = FirstButton,
         Select = FirstButton,
         ClickButton = FirstButton,
@@ -57,7 +59,9 @@ namespace SolreTec.Common.Device
         None,
         Up,
         Down,
-        // The names the seat and the buttons use for the same modes.
+        /// <summary>
+        /// The names the seat and the buttons use for the same modes.
+        /// </summary>
         Callback = Down,
         Release = Up,
         NoChange = None,

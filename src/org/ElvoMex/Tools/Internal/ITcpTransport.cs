@@ -2,15 +2,13 @@ using System;
 using Google.Protobuf;
 using log4net;
 
-namespace org.ElvoMex.Tools.Internal
-{
+namespace org.ElvoMex.Tools.Internal {
     /// <summary>
     /// Carries requests to a server and hands back what arrives, on the transport's own thread.
     /// </summary>
     public interface ITcpTransport<RQ, RS>
         where RQ : IMessage<RQ>
-        where RS : IMessage<RS>, new()
-    {
+        where RS : IMessage<RS>, new() {
         bool Connected { get; }
         void Connect();
         void Init(TcpConfig config, ILog logger);
@@ -25,14 +23,12 @@ namespace org.ElvoMex.Tools.Internal
     /// </summary>
     public interface ITcpClient<RQ, RS>
         where RQ : IMessage<RQ>
-        where RS : IMessage<RS>, new()
-    {
+        where RS : IMessage<RS>, new() {
     }
 
     public delegate void DReceiveDelegate<in T>(T response);
 
-    public enum ETcpExceptionType
-    {
+    public enum ETcpExceptionType {
         Undefined,
         Connect,
         ResponseIsNull,
