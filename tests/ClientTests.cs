@@ -69,7 +69,8 @@ namespace Tests
             _cabinet.SetBalance(2, 2000);
             SeatModel(2).Set("BalanceValue", 2000UL);
             GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)closed.LocalEndpoint).Port }, MiniAppsGameClient.Instance);
-            Assert.True(Pump(() => !GameClient.Instance.Connected));
+            Run(0.1f);
+            Assert.False(GameClient.Instance.Connected);
             Assert.True(_cabinet.Server.CashMove(2, 5000));
             GameClient.Instance.Init(_cabinet.Main.Config, MiniAppsGameClient.Instance);
             Assert.True(Pump(() => SeatModel(2).Get<ulong>("BalanceValue") == 7000));
