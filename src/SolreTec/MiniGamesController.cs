@@ -5,7 +5,6 @@ using SolreTec;
 using SolreTec.Common.Device;
 using SolreTec.MiniAppsCommon.Client;
 using System.Collections.Generic;
-using org.ElvoMex.Tools.Internal;
 using UniRx;
 using ZalmeNo.Internal.Proto.QuadaNia;
 using UnityEngine;

@@ -58,13 +58,13 @@ namespace UnityEngine
             Time.deltaTime = dt;
             // As in Unity, the behaviours made since the last frame start before this frame's
             // updates, where the main-thread queue runs; those made from here on start next frame.
-            foreach (var b in Live().Where(b => !b.Started).ToList())
+            var behaviours = Live().ToList();
+            foreach (var b in behaviours.Where(b => !b.Started))
             {
                 b.Started = true;
                 Guard(b, "Start");
             }
 
-            var behaviours = Live().Where(b => b.Started).ToList();
             while (MainThread.TryDequeue(out var action)) Guard(action);
             if (ConsoleLines.TryDequeue(out var line)) Command(line);
             foreach (var poller in Pollers.ToArray())
