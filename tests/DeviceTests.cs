@@ -109,7 +109,8 @@ namespace Tests
             {
                 Command("press 1 B2");
                 Command("axis 1 X -1");
-                Assert.Equal(new[] { (ECustomInputCode.FirstButton, true), (ECustomInputCode.ScrollMoveDown, true) }, _heard);
+                Command("axis 1 X 1");
+                Assert.Equal(new[] { (ECustomInputCode.FirstButton, true), (ECustomInputCode.ScrollMoveDown, true), (ECustomInputCode.ScrollMoveDown, false) }, _heard);
                 Command("key F1");
                 Assert.Equal("Admin", SceneManager.GetActiveScene().name);
             }

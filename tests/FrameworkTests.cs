@@ -52,8 +52,12 @@ namespace Tests
             for (var i = 0; i < 6; i++) EngineHost.Frame(0.1f);
             Assert.Equal("100.00", text.text);
 
+            Model.Set("ViewBalance", 20000UL);
+            EngineHost.Frame(0.1f);
             Model.Set("ViewBalance", 0UL);
             EngineHost.Frame(0.1f);
+            Assert.Equal("", text.text);
+            for (var i = 0; i < 10; i++) EngineHost.Frame(0.1f);
             Assert.Equal("", text.text);
         }
 

@@ -44,10 +44,11 @@ namespace SolreTec
 
         public void OnValueChanged(ulong newValue)
         {
-            // Zero with ShowZero off blanks the text. displayValue is reset so the next nonzero
-            // value counts up from zero.
+            // Zero with ShowZero off stops any running count and blanks the text. displayValue is
+            // reset so the next nonzero value counts up from zero.
             if (newValue == 0L && !ShowZero)
             {
+                Path?.StopPath();
                 TargetText.text = string.Empty;
                 displayValue = 0L;
                 lastValue = newValue;

@@ -112,8 +112,7 @@ namespace SolreTec
         public void OnBetArrayChanged()
         {
             uint[] betArr = Model.Get<uint[]>("BetArray");
-            // Aggregate throws on an empty array, so "BetArray" must hold at least one value here.
-            Log.Debug("Set new bets array " + betArr.Select((i) => i.ToString()).Aggregate((a,b) => a + "," + b));
+            Log.Debug("Set new bets array " + string.Join(",", betArr));
             if (Model.ContainsKey("BetArrayIndex"))
             {
                 if (Model.GetInt("BetArrayIndex") >= betArr.Length)

@@ -32,6 +32,7 @@ namespace SolreTec
             // button.
             if (input == ECustomInputCode.DoubleButton && mode == EButtonMode.Down && Type != input)
             {
+                Path?.StopPath();
                 BtnUp();
                 return;
             }

@@ -59,8 +59,9 @@ namespace FenneLia.Components
         }
 
         /// <summary>
-        /// Takes the first element whose IsUsed is false. A null parent keeps the current parent,
-        /// and a zero position keeps the current anchored position.
+        /// Takes the first element whose IsUsed is false, or gives null when every element is in
+        /// use. A null parent keeps the current parent, and a zero position keeps the current
+        /// anchored position.
         /// </summary>
         public T Reuse(Transform parent, Vector2 position, Quaternion rotation = new Quaternion())
         {
@@ -76,14 +77,14 @@ namespace FenneLia.Components
                 // Requires a RectTransform on the pooled object; without one this line throws.
                 element.GetComponent<RectTransform>().anchoredPosition =
                     position == Vector2.zero ? element.GetComponent<RectTransform>().anchoredPosition : position;
-                element.transform.rotation = rotation == new Quaternion() ? element.transform.rotation : rotation;
+                element.transform.rotation = rotation.Equals(new Quaternion()) ? element.transform.rotation : rotation;
                 element.Reused();
                 m_ActiveList.Add(element);
                 m_InactiveList.Remove(element);
                 return element;
             }
 
-            return element;
+            return default;
         }
 
         public T Reuse(Vector2 position, Quaternion rotation = new Quaternion())
@@ -103,11 +104,11 @@ namespace FenneLia.Components
 
         /// <summary>
         /// Moves the element from the active list to the inactive list, then calls its Released
-        /// hook.
+        /// hook. An element already inactive is not listed twice.
         /// </summary>
         public void Release(T element)
         {
-            m_InactiveList.Add(element);
+            if (!m_InactiveList.Contains(element)) m_InactiveList.Add(element);
             m_ActiveList.Remove(element);
             element.Released();
         }

@@ -106,14 +106,16 @@ namespace SolreTec.Common.Device
                 {
                     var value = axes.value;
                     // An axis counts as a pressed virtual button only past 0.9 in either
-                    // direction. Between -0.9 and 0.9 both halves are released, which gives a dead
-                    // zone against drift.
+                    // direction, and the other half is then released. Between -0.9 and 0.9 both
+                    // halves are released, which gives a dead zone against drift.
                     if (value > 0.9f)
                     {
+                        CheckEventBtn(device, axes.name + "_minus", false);
                         CheckEventBtn(device, axes.name + "_plus", true);
                     }
                     else if (value < -0.9f)
                     {
+                        CheckEventBtn(device, axes.name + "_plus", false);
                         CheckEventBtn(device, axes.name + "_minus", true);
                     }
                     else
@@ -180,10 +182,10 @@ namespace SolreTec.Common.Device
 
                 device.Axes.ForEach(axis =>
                 {
-                    // Initial axis halves use > 0 and < 0, while polling uses ±0.9. A slightly
-                    // deflected axis can therefore send one release event on the first poll.
-                    rewiredJsData.ButtonStates.Add(axis.name + "_plus", axis.value > 0);
-                    rewiredJsData.ButtonStates.Add(axis.name + "_minus", axis.value < 0);
+                    // Initial axis halves use the same ±0.9 as polling, so a slightly deflected
+                    // axis sends nothing on the first poll.
+                    rewiredJsData.ButtonStates.Add(axis.name + "_plus", axis.value > 0.9f);
+                    rewiredJsData.ButtonStates.Add(axis.name + "_minus", axis.value < -0.9f);
                 });
 
                 Debug.Log($"CONNECT: name={rewiredJsData.Device.name} Id={rewiredJsData.Device.id} controller={rewiredJsData.Device}\ndescription={ToStringController(rewiredJsData.Device)}");

@@ -49,8 +49,9 @@ namespace SolreTec.SingleGameCommon.Players
         protected void AwakeThis()
         {
             _playerDeviceSubscribers = GetComponentsInChildren<IPlayerDeviceSubscriber>(true).ToList();
-            // Subscribers on this object are added on top of those found in children.
-            _playerDeviceSubscribers.AddRange(GetComponents<IPlayerDeviceSubscriber>());
+            // The children lookup already holds this object's own subscribers; only ones it missed
+            // are added.
+            _playerDeviceSubscribers.AddRange(GetComponents<IPlayerDeviceSubscriber>().Except(_playerDeviceSubscribers));
 
             DisconnectMessage.SetDisconnect(false);
         }
