@@ -67,6 +67,8 @@ namespace Tests
             EnterBalloon();
             Assert.Equal(200UL, Seat1.Get<ulong>("BetValue"));
             Assert.Equal("2.00", Text(1, "UI/Bet"));
+            var mask = Find<SolreTec.Balloon.InverseMask>(1, "Balloon(Clone)/Mask");
+            Assert.Same(mask.materialForRendering, mask.materialForRendering);
 
             Pull();
             Assert.Equal(0, Seat1.GetInt("BalloonLVL"));

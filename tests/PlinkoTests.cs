@@ -1,7 +1,9 @@
 extern alias server;
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using SolreTec.Plinko;
+using UniRx;
 using Xunit;
 using static Tests.Cabinet;
 
@@ -53,6 +55,7 @@ namespace Tests
             _heard.Dispose();
             Server.LoseChance = 0.4;
             Server.BonusChance = 0.1;
+            Server.Kfs[2] = 50;
             ToLobby(1);
         }
 
@@ -61,7 +64,10 @@ namespace Tests
         {
             Server.LoseChance = 0;
             Server.BonusChance = 0;
+            Server.Kfs[2] = Server.Kfs[1];
             var bet = EnterPlinko();
+            var gates = SeatModel(1).Get<GameLogic>("GameLogicInstance").Gates;
+            Assert.Equal(Server.Kfs.Skip(1).Select(k => (ulong)k), gates.Select(g => g.TrueKF));
             var drop = Drop();
             Assert.Equal(DropData.BallTypes.Win, drop.State);
             Assert.Equal(bet * drop.TargetKF / 100, drop.WinAmount);
@@ -88,8 +94,14 @@ namespace Tests
             Server.LoseChance = 0;
             Server.BonusChance = 1;
             EnterPlinko();
-            var drop = Drop();
+            var arrow = Seat(1).GetComponentInChildren<PlinkoWheel>(true).Arrow;
+            var tilts = new List<float>();
+            DropData drop;
+            using (arrow.ObserveEveryValueChanged(a => a.localEulerAngles.z > 180 ? a.localEulerAngles.z - 360 : a.localEulerAngles.z).Subscribe(tilts.Add))
+                drop = Drop();
             Assert.Equal(DropData.BallTypes.Bonus, drop.State);
+            Assert.Contains(tilts, t => t > 1);
+            Assert.DoesNotContain(tilts, t => t < -1);
             Assert.True(_heard.Count("ShowPlinkoWheel") >= 1);
             Assert.True(Pump(() => SeatModel(1).Get<ulong>("ViewBalance") == _cabinet.Server.Balance(1)));
             Assert.Equal(_cabinet.Server.Balance(1), SeatModel(1).Get<ulong>("BalanceValue"));

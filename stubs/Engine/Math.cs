@@ -301,6 +301,7 @@ namespace UnityEngine
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
         public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
         public static float InverseLerp(float a, float b, float value) => a == b ? 0 : Clamp01((value - a) / (b - a));
+        public static float Repeat(float t, float length) => Clamp(t - MathF.Floor(t / length) * length, 0, length);
     }
 
     public static class Random

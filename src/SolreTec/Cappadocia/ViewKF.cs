@@ -1,5 +1,6 @@
 using og = org.ElvoMex.Core;
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using TMPro;
@@ -93,12 +94,12 @@ namespace SolreTec.Cappadocia
         private void SetViewText(ulong value) {
             
             // Hundredths to a two-decimal string: 250 becomes "02.50" followed by a smaller x.
-            var view_v = string.Format("{0:00.00}<size=75>x</size>", value * 0.01);
+            var view_v = string.Format(CultureInfo.InvariantCulture, "{0:00.00}<size=75>x</size>", value * 0.01);
             // Monospaces the digits on each side of the point separately so the digits stay fixed
             // width.
-            view_v = view_v.Replace(".", string.Format("</mspace>.<mspace={0}>", TargetText.fontSize * _mSpaceRate));
+            view_v = view_v.Replace(".", string.Format(CultureInfo.InvariantCulture, "</mspace>.<mspace={0}>", TargetText.fontSize * _mSpaceRate));
             
-            view_v = string.Format("<mspace={0}>{1}</mspace>", TargetText.fontSize * _mSpaceRate, view_v);
+            view_v = string.Format(CultureInfo.InvariantCulture, "<mspace={0}>{1}</mspace>", TargetText.fontSize * _mSpaceRate, view_v);
 
             TargetText.text = view_v;
         }

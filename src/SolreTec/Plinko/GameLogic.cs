@@ -51,14 +51,14 @@ namespace SolreTec.Plinko
             }
 
             // Take stops a longer list from overflowing, but a shorter list makes kfs[i] go out of
-            // range, and duplicate factors make Add throw.
+            // range. A factor on several gates maps to the first of them.
             int[] kfs = input2.Take(Gates.Length).ToArray();
 
             KfToGate.Clear();
             for (int i = 0; i < Gates.Length; i++)
             {
                 Gates[i].TrueKF = (ulong)kfs[i];
-                KfToGate.Add((ulong)kfs[i], Gates[i]);
+                KfToGate.TryAdd((ulong)kfs[i], Gates[i]);
             }
         }
 

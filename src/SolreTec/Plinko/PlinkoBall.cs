@@ -321,6 +321,7 @@ namespace SolreTec.Plinko
             EasingPath.EasingLinear(
                 EasingPath.EasingLinear(Path.Action(delegate
                 {
+                    CurrentPathPlace = currentPathID;
                     from.Hit();
 
                     startPos = transform.position;

@@ -154,8 +154,9 @@ namespace SolreTec.Plinko
 
         private void CheckForArrowBounce()
         {
-            // Euler z is reported in 0 to 360, so the window is compared against that range.
-            var arrowAngle = RotateTransform.localEulerAngles.z;
+            // Euler z is reported in 0 to 360, so it is unwrapped to the turn that starts one slice
+            // below the window, and the window keeps sliding up past a full turn.
+            var arrowAngle = Mathf.Repeat(RotateTransform.localEulerAngles.z - nextAngleMin + sectorAngle, 360f) + nextAngleMin - sectorAngle;
             if (arrowAngle > nextAngleMax)
             {
                 nextAngleMax += sectorAngle;

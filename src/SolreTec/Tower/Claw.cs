@@ -218,6 +218,7 @@ namespace SolreTec.Tower
             Block.transform.SetParent(Model.Get<GameLogic>("GameLogicInstance").HousePartsParent, true);
             dropped = true;
             dropVelocity = VelocityNormalized;
+            ShakePath?.StopPath();
             ClawUp();
 
             // Angle from vertical, 0 to 180 degrees; left is true when the claw's right vector

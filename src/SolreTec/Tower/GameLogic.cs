@@ -171,7 +171,7 @@ namespace SolreTec.Tower
 
         /// <summary>
         /// 0 lands at minX (default the top centre) and 1 lands loseXOffset past the chosen edge. A
-        /// negative value mirrors to the other side; the lerp clamps it back to minX.
+        /// negative value mirrors to the other side: -0.2 lands as 0.2 does on that side.
         /// </summary>
         public Vector3 GetEdgePos(bool right, float distToEdgeNormalized, float minX = float.NaN)
         {
@@ -185,7 +185,10 @@ namespace SolreTec.Tower
                 minX = last.TopPoint.position.x;
 
             if (distToEdgeNormalized < 0)
+            {
                 right = !right;
+                distToEdgeNormalized = -distToEdgeNormalized;
+            }
 
             float calcX;
             if (right)

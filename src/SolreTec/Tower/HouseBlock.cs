@@ -159,8 +159,8 @@ namespace SolreTec.Tower
             {
                 
                 // A winning slide eases out to the edge position that GameLogic chooses from side,
-                // velocity and start x.
-                EasingPath.EasingCubicEaseOut(Path, GetSlipTime(transform, velocity), 0, 1, (t) =>
+                // velocity and start x. Its time is measured from the anchor, where the drop lands.
+                EasingPath.EasingCubicEaseOut(Path, GetSlipTime(anchor, velocity), 0, 1, (t) =>
                 {
                     Vector3 pos = new Vector3(Mathf.LerpUnclamped(startPos.x, anchor.position.x, t),
                         anchor.position.y, anchor.position.z);
@@ -170,7 +170,7 @@ namespace SolreTec.Tower
                 return;
             }
             // A losing slide moves at 35% of the slip time, then the block tips over the edge.
-            EasingPath.EasingLinear(Path, GetSlipTime(transform, velocity) * .35f, 0, 1, (t) =>
+            EasingPath.EasingLinear(Path, GetSlipTime(anchor, velocity) * .35f, 0, 1, (t) =>
             {
                 Vector3 pos = new Vector3(Mathf.LerpUnclamped(startPos.x, anchor.position.x, t),
                     anchor.position.y, anchor.position.z);

@@ -94,10 +94,10 @@ namespace SolreTec.Balloon.States
                     // Balances are indexed from zero while seats start at 1.
                     ServerToClient.Upd_Balance(response.Balances[PlayerIndex -1], demo);
 
-                    Model.Set("JumpStatus", response1.State.State);
+                    Model.Set("JumpStatus", response1.State?.State);
 
                     // On Lose or Win the level advances by one instead of taking StepCount.
-                    if (response1.State.State == PBalloonStateStatus.Lose || response1.State.State == PBalloonStateStatus.Win)
+                    if (response1.State?.State == PBalloonStateStatus.Lose || response1.State?.State == PBalloonStateStatus.Win)
                     {
                         Model.Inc("BalloonLVL");
                     }
@@ -114,7 +114,7 @@ namespace SolreTec.Balloon.States
                         }
                     }
 
-                    switch (response1.State.State)
+                    switch (response1.State?.State)
                     {
                         case PBalloonStateStatus.InPlay:
                             var kfValues = Model.Get<ulong[]>("KfValues");

@@ -76,28 +76,25 @@ namespace SolreTec.Balloon.States
                     Model.Set("BetArrayIndex", 0);
                 }
 
-                if (response1.State != null)
+                // Resumes a round left in play: the level comes from StepCount and the win is
+                // rebuilt from the stored bet.
+                if (response1.State?.State == PBalloonStateStatus.InPlay)
                 {
-                    // Resumes a round left in play: the level comes from StepCount and the win is
-                    // rebuilt from the stored bet.
-                    if (response1.State.State == PBalloonStateStatus.InPlay)
+                    Model.Set("BalloonLVL", 
+                        (int)response1.State.StepCount);
+                    if (response1.State.Bet != null)
                     {
-                        Model.Set("BalloonLVL", 
-                            (int)response1.State.StepCount);
-                        if (response1.State.Bet != null)
-                        {
-                            Model.Set("BetValue", response1.State.Bet.Bet);
-                            var kfValues = Model.Get<ulong[]>("KfValues");
-                            var winAmount = response1.State.Bet.Bet
-                                * kfValues[Model.GetInt("BalloonLVL")] / 100ul;
-                            Model.Set("WinAmount", winAmount);
-                        }
+                        Model.Set("BetValue", response1.State.Bet.Bet);
+                        var kfValues = Model.Get<ulong[]>("KfValues");
+                        var winAmount = response1.State.Bet.Bet
+                            * kfValues[Model.GetInt("BalloonLVL")] / 100ul;
+                        Model.Set("WinAmount", winAmount);
                     }
                 }
                 else
                 {
-                    // With no state from the server, the current bet is checked against the new
-                    // bet list.
+                    // With no round in play from the server, the current bet is checked against
+                    // the new bet list.
                     ServerToClient.CheckAndSetValidBet(PlayerIndex);
                     Model.Set("BalloonLVL", -1);
                     Model.Set("WinAmount", 0ul);

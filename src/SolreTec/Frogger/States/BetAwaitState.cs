@@ -87,10 +87,10 @@ namespace SolreTec.Frogger.States
                                     Model.Get<ulong>("ViewBalance") - Model.Get<ulong>("BetValue"));
                             }
                             
-                            Model.Set("JumpStatus", frog.State.State);
+                            Model.Set("JumpStatus", frog.State?.State);
 
-                            if (frog.State.State == PFrogStateStatus.Lose ||
-                                frog.State.State == PFrogStateStatus.Win)
+                            if (frog.State?.State == PFrogStateStatus.Lose ||
+                                frog.State?.State == PFrogStateStatus.Win)
                             {
                                 // On Lose or Win the frog advances one part from where it was
                                 // instead of taking the server step count.
@@ -105,7 +105,7 @@ namespace SolreTec.Frogger.States
                                 Model.Set("FrogJumpPosition", 0);
                             }
 
-                            if (frog.State.State == PFrogStateStatus.InPlay)
+                            if (frog.State?.State == PFrogStateStatus.InPlay)
                             {
                                 var sumOnServer = frog.State.PrizeSum;
                                 var oldSum = Model.Get<ulong>("PrizeSum");
@@ -118,7 +118,7 @@ namespace SolreTec.Frogger.States
                                     Model.Set("NeedToSpawnMoped", true);
                                 }
                             }
-                            else if (frog.State.State == PFrogStateStatus.Win)
+                            else if (frog.State?.State == PFrogStateStatus.Win)
                                 Model.Set("WinAmount", frog.State.Bet.Win);
                             // Balances are indexed from zero while PlayerIndex starts at 1.
                             ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1]);

@@ -91,8 +91,8 @@ namespace SolreTec.Tower.States
                             }
                         }
 
-                        Model.Set("TGameStatus", towerResponse.State.State);
-                        if (towerResponse.State.State == PTowerStateStatus.Lose || towerResponse.State.State == PTowerStateStatus.Win)
+                        Model.Set("TGameStatus", towerResponse.State?.State);
+                        if (towerResponse.State?.State == PTowerStateStatus.Lose || towerResponse.State?.State == PTowerStateStatus.Win)
                         {
                             // Lose and Win advance the floor by one instead of taking StepCount
                             // from the server.
@@ -108,7 +108,7 @@ namespace SolreTec.Tower.States
                         }
 
                         bool updateView = true;
-                        if (towerResponse.State.State == PTowerStateStatus.Win)
+                        if (towerResponse.State?.State == PTowerStateStatus.Win)
                         {
                             // On a top prize the balance view is not updated yet, so the win can
                             // be shown first.
@@ -118,7 +118,7 @@ namespace SolreTec.Tower.States
 
                         // Balances are indexed from zero while seats start at 1.
                         ServerToClient.Upd_Balance(response.Balances[PlayerIndex - 1], updateView);
-                        bool lastBlockWin = towerResponse.State.State == PTowerStateStatus.InPlay || towerResponse.State.State == PTowerStateStatus.Win;
+                        bool lastBlockWin = towerResponse.State?.State == PTowerStateStatus.InPlay || towerResponse.State?.State == PTowerStateStatus.Win;
                         Model.Set("LastBlockWin", lastBlockWin);
                     }, OnServerRequestError);
 

@@ -91,18 +91,15 @@ namespace SolreTec.Tower.States
                     Model.Set("BetArrayIndex", 0);
                 }
 
-                // A state that is present but not InPlay leaves the floor at -1 from SendInfoCall
-                // and skips the bet check.
-                if (towerResponse.State != null)
+                // Only a round in play is resumed. A finished one, like none, leaves the floor at -1
+                // from SendInfoCall and checks the stored bet against the new bet list.
+                if (towerResponse.State?.State == PTowerStateStatus.InPlay)
                 {
-                    if (towerResponse.State.State == PTowerStateStatus.InPlay)
-                    {
-                        Model.Set("CurrentFloor", (int)towerResponse.State.StepCount);
+                    Model.Set("CurrentFloor", (int)towerResponse.State.StepCount);
 
-                        if (towerResponse.State.Bet != null)
-                        {
-                            Model.Set("BetValue", towerResponse.State.Bet.Bet);
-                        }
+                    if (towerResponse.State.Bet != null)
+                    {
+                        Model.Set("BetValue", towerResponse.State.Bet.Bet);
                     }
                 }
                 else
