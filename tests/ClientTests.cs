@@ -61,6 +61,39 @@ namespace Tests
         }
 
         [Fact]
+        public void ARequestMadeOffTheMainThreadGetsItsAnswer()
+        {
+            PClientResponse answer = null;
+            var thread = new System.Threading.Thread(() => GameClient.Instance.Request(new PClientRequest { Lobby = new PLobby() }).Subscribe(r => answer = r));
+            thread.Start();
+            thread.Join();
+            Assert.True(Pump(() => answer != null));
+        }
+
+        [Fact]
+        public void ABrokenPacketDropsTheConnectionWithoutHoldingUpTheNextOne()
+        {
+            var broken = new TcpListener(IPAddress.Loopback, 0);
+            broken.Start();
+            try
+            {
+                GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)broken.LocalEndpoint).Port }, MiniAppsGameClient.Instance);
+                using var peer = broken.AcceptTcpClient();
+                Assert.True(Pump(() => GameClient.Instance.Connected));
+                peer.GetStream().Write(new byte[] { 3, 0, 0, 0, 0xff, 0xff, 0xff });
+                Assert.True(Pump(() => !GameClient.Instance.Connected));
+            }
+            finally
+            {
+                broken.Stop();
+                var clock = Stopwatch.StartNew();
+                GameClient.Instance.Init(_cabinet.Main.Config, MiniAppsGameClient.Instance);
+                Assert.True(clock.ElapsedMilliseconds < 1000);
+                Assert.True(Pump(() => GameClient.Instance.Connected));
+            }
+        }
+
+        [Fact]
         public void ACashInMadeWhileCutOffReachesTheSeatOnceTheClientIsBack()
         {
             var closed = new TcpListener(IPAddress.Loopback, 0);

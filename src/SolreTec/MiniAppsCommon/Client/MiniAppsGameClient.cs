@@ -203,12 +203,12 @@ namespace SolreTec.MiniAppsCommon.Client
             gameRequest.Token = GameClient.Instance.Token;
             if (request == null)
                 request = new PClientRequest {PlaceId = playerId};
-            // Plinko is the only game routed to PGamesPlinko, yet InsertConnection is called
-            // without a module, so the subscription still names PGamesMinigames.
+            // Plinko is the only game routed to PGamesPlinko, and its subscription names that
+            // module too.
             request.Module = PModule.PGamesPlinko;
             request.Plinko = gameRequest;
             request.PlayersCount = GameClient.Instance.GetPlayerCount();
-            InsertConnection(request);
+            InsertConnection(request, PModule.PGamesPlinko);
             return GameClient.Instance
                 .Request(request, gameRequest.Trx).ObserveOnMainThread()
                 .Select(res =>

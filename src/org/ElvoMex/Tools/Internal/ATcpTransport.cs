@@ -36,7 +36,7 @@ namespace org.ElvoMex.Tools.Internal {
         public virtual void Send(RQ request) {
             if (!Connected) {
                 LOG.Error("Send failed, client is not connect");
-                return;
+                throw new TcpException(ETcpExceptionType.Connect, "Client is not Connected");
             }
 
             try {

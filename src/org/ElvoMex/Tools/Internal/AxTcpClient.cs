@@ -34,12 +34,12 @@ namespace org.ElvoMex.Tools.Internal {
             if (_client == null) {
                 CreateClient();
                 Connect();
-                return;
+                throw new TcpException(ETcpExceptionType.Connect, "Client is not Connected");
             }
 
             if (!_client.Connected) {
                 Connect();
-                return;
+                throw new TcpException(ETcpExceptionType.Connect, "Client is not Connected");
             }
 
             base.Send(request);
@@ -122,12 +122,12 @@ namespace org.ElvoMex.Tools.Internal {
                 }
                 catch (EndOfStreamException) {
                     LOG.Warn("Connection closed unexpectedly");
-                    DisposeClient();
+                    DisposeOwnClient(token);
                     break;
                 }
                 catch (Exception e) {
                     LOG.Error("TcpError:" + e.Message + "(" + e.GetType().FullName + ")");
-                    DisposeClient();
+                    DisposeOwnClient(token);
                 }
             }
         }
@@ -151,7 +151,7 @@ namespace org.ElvoMex.Tools.Internal {
                     }
 
                     if (_thread != null && _thread.IsAlive) {
-                        if (!_thread.Join(2000))
+                        if (_thread != Thread.CurrentThread && !_thread.Join(2000))
                             LOG.Warn("Reader thread did not exit cleanly within timeout");
 
                         _thread = null;
@@ -160,6 +160,17 @@ namespace org.ElvoMex.Tools.Internal {
                 catch (Exception e) {
                     LOG.Error("Error in DisposeClient: " + e.Message);
                 }
+            }
+        }
+
+        /// <summary>
+        /// The reader disposes the client only while its token is live: once the client is
+        /// disposed or replaced, the token is cancelled, and the current client is left alone.
+        /// </summary>
+        private void DisposeOwnClient(CancellationToken token) {
+            if (token.IsCancellationRequested) return;
+            lock (_streamLock) {
+                if (!token.IsCancellationRequested) DisposeClient();
             }
         }
 

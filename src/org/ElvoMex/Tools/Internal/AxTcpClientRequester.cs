@@ -123,6 +123,7 @@ namespace org.ElvoMex.Tools.Internal {
       return Observable.Start(() => {
         TcpTransport.Send(request);
         lock (holder.LockObject) {
+          while (!holder.IsReady()) Monitor.Wait(holder.LockObject);
           if (holder.Error != null) throw holder.Error;
           return holder.Response;
         }

@@ -35,7 +35,13 @@ namespace org.ElvoMex.Tools.Internal {
         }
     }
 
+    /// <summary>
+    /// Locked until Unlock, which any thread may call: a waiter holding LockObject waits on it
+    /// until IsReady, and Unlock wakes it.
+    /// </summary>
     public class ResponseHolder<RS> : AResponseHolder<RS> where RS : IMessage<RS> {
+        private bool _isCompleted;
+
         public ResponseHolder(ByteString trx) : base(trx) {
             Lock();
         }
@@ -46,13 +52,18 @@ namespace org.ElvoMex.Tools.Internal {
         }
 
         public sealed override void Lock() {
-            System.Threading.Monitor.Enter(LockObject);
+            lock (LockObject) _isCompleted = false;
         }
 
         public override void Unlock() {
-            if (System.Threading.Monitor.IsEntered(LockObject)) {
-                System.Threading.Monitor.Exit(LockObject);
+            lock (LockObject) {
+                _isCompleted = true;
+                System.Threading.Monitor.PulseAll(LockObject);
             }
+        }
+
+        public override bool IsReady() {
+            return _isCompleted;
         }
     }
 

@@ -41,7 +41,7 @@ namespace org.ElvoMex.Tools.Internal {
     public static string Base64Encode(byte[] plainTextBytes) => Convert.ToBase64String(plainTextBytes);
     public static byte[] Base64Decode(string base64EncodedData) => Convert.FromBase64String(base64EncodedData);
 
-    public static DateTime FromUnixTime(long unixTime) => DateTime.FromFileTime(unixTime);
+    public static DateTime FromUnixTime(long unixTime) => DateTimeOffset.FromUnixTimeSeconds(unixTime).LocalDateTime;
     
     public static string BytesToHex(this byte[] data) {
       return BitConverter.ToString(data).Replace("-", "");
