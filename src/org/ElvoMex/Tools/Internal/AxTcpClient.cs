@@ -66,10 +66,13 @@ namespace org.ElvoMex.Tools.Internal {
                 return true;
             }).ObserveOnMainThread().Subscribe(reconnect => {
                 if (reconnect && _client != null) {
-                    _stream = _client.GetStream();
-                    _stream.ReadTimeout = Config.ReadTimeoutMs;
+                    var stream = _stream = _client.GetStream();
+                    stream.ReadTimeout = Config.ReadTimeoutMs;
                     LOG.Debug("Connected");
-                    _thread = new Thread(() => ThreadReader(Cts.Token, _stream));
+                    // The reader gets this connection's token and stream, not the fields, which a
+                    // dispose may clear before the thread starts.
+                    var token = Cts.Token;
+                    _thread = new Thread(() => ThreadReader(token, stream));
                     _thread.Start();
                 }
             }, e => {
