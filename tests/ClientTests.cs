@@ -73,14 +73,27 @@ namespace Tests
         [Fact]
         public void ABrokenPacketDropsTheConnectionWithoutHoldingUpTheNextOne()
         {
+            // Every connection it takes gets a frame whose bytes are no message.
             var broken = new TcpListener(IPAddress.Loopback, 0);
             broken.Start();
+            new System.Threading.Thread(() =>
+            {
+                try
+                {
+                    while (true)
+                    {
+                        using var peer = broken.AcceptTcpClient();
+                        peer.GetStream().Write(new byte[] { 3, 0, 0, 0, 0xff, 0xff, 0xff });
+                    }
+                }
+                catch (SocketException)
+                {
+                }
+            }) { IsBackground = true }.Start();
             try
             {
                 GameClient.Instance.Init(new TcpConfig { Port = ((IPEndPoint)broken.LocalEndpoint).Port }, MiniAppsGameClient.Instance);
-                using var peer = broken.AcceptTcpClient();
                 Assert.True(Pump(() => GameClient.Instance.Connected));
-                peer.GetStream().Write(new byte[] { 3, 0, 0, 0, 0xff, 0xff, 0xff });
                 Assert.True(Pump(() => !GameClient.Instance.Connected));
             }
             finally
