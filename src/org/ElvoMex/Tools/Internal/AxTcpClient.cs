@@ -56,17 +56,21 @@ namespace org.ElvoMex.Tools.Internal {
         }
 
         public override void Connect() {
+            // The attempt keeps the client it connects. Once that client has been replaced, the
+            // attempt's answer leaves the new one alone.
+            TcpClient client = null;
             Observable.Start(() => {
                 if (_client == null) CreateClient();
-                if (_client.Connected) return false;
+                client = _client;
+                if (client.Connected) return false;
 
                 LOG.Info($"Connecting to {Config.Host}:{Config.Port}...");
-                _client.SendTimeout = Config.SendTimeoutMs;
-                _client.Connect(Config.Host, Config.Port);
+                client.SendTimeout = Config.SendTimeoutMs;
+                client.Connect(Config.Host, Config.Port);
                 return true;
             }).ObserveOnMainThread().Subscribe(reconnect => {
-                if (reconnect && _client != null) {
-                    var stream = _stream = _client.GetStream();
+                if (reconnect && client == _client) {
+                    var stream = _stream = client.GetStream();
                     stream.ReadTimeout = Config.ReadTimeoutMs;
                     LOG.Debug("Connected");
                     // The reader gets this connection's token and stream, not the fields, which a
@@ -77,7 +81,7 @@ namespace org.ElvoMex.Tools.Internal {
                 }
             }, e => {
                 LOG.Error("Connect Error " + e.Message + " " + e.StackTrace);
-                CreateClient();
+                if (client == _client) CreateClient();
             });
         }
 
