@@ -19,11 +19,12 @@ namespace SolreTec.Balloon
         {
             get
             {
-                if (invertedMaterial == null || sourceMaterial != base.materialForRendering)
+                var source = base.materialForRendering;
+                if (invertedMaterial == null || sourceMaterial != source)
                 {
                     Destroy(invertedMaterial);
-                    sourceMaterial = base.materialForRendering;
-                    invertedMaterial = new Material(sourceMaterial);
+                    sourceMaterial = source;
+                    invertedMaterial = new Material(source);
                     invertedMaterial.SetInt("_StencilComp", (int) UnityEngine.Rendering.CompareFunction.NotEqual);
                 }
                 return invertedMaterial;
